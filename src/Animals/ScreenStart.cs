@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Animals
+{
+    public class ScreenStart : Screen
+    {
+
+    }
+}

@@ -1,0 +1,91 @@
+/*
+ * A button that shows a rewarded ad and adds a fixed gold reward when the ad reports completion.
+ * Listeners are rebuilt in OnEnable and the completion handler is removed in OnDisable, so only
+ * enabled buttons pay out.
+ */
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Animals;
+
+namespace VALRABEX.Plugins.Rewards
+{
+    public class EarnButton : MonoBehaviour
+    {
+        public Text rewardText;
+
+        public Text moneyText;
+
+        Button earnButton;
+
+        public int reward;
+        // Start is called before the first frame update
+        void Start()
+        {
+            rewardText.text = reward.ToString();
+    }
+
+    void ChangeMoneyText()
+    {
+        moneyText.text = RewardSpinScript.instance.Money.ToString();
+    }
+
+    void GiveReward()
+    {
+        StartCoroutine(GiveRewardCr());
+    }
+
+    IEnumerator GiveRewardCr()
+    {
+            // Gold is added one frame after the completion event.
+            yield return null;
+            MainController.instance.GetController<GoldController>().gold += reward;
+    }
+
+
+    void OnEnable()
+    {
+        earnButton = gameObject.GetComponent<Button>();
+
+        // Clearing first keeps repeated enables from stacking click handlers.
+        earnButton.onClick.RemoveAllListeners();
+
+        earnButton.onClick.AddListener(EarnButtonHandler);
+
+        Subscribe();
+
+
+    }
+
+    /// <summary>
+    /// Each call adds another handler, so calling this on top of OnEnable would pay twice per ad.
+    /// </summary>
+    public void Subscribe()
+    {
+        GMHZ_Show.IncentivizedComplited += GiveReward;
+    }
+
+    void OnDisable()
+    {
+            GMHZ_Show.IncentivizedComplited -= GiveReward;
+        }
+
+        public void Unsubscribe()
+        {
+             GMHZ_Show.IncentivizedComplited -= GiveReward;
+        }
+
+
+    public void EarnButtonHandler()
+    {
+             GMHZ_Show.Instance.ShowIncentivized();
+    }
+
+        void Update()
+        {
+             earnButton.interactable = GMHZ_Show.IncentivizedAvailable;
+        }
+
+    }
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class Сostume : MonoBehaviour
+{
+    private Transform costumePlace;
+    private bool isPicked;
+    void OnCollisionEnter(Collision other)
+    {
+        if (other.gameObject.tag == "Player" && !isPicked)
+        {
+            isPicked = true;
+            string myName = gameObject.name;
+            gameObject.SetActive(false);
+            Debug.Log(myName);
+            other.transform.Find(myName).gameObject.SetActive(true);
+        }
+    }
+}
