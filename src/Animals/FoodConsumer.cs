@@ -111,7 +111,7 @@ namespace Animals
                 }
             }
 
-            if(MainController.instance.GetController<DataController>().currentPlayMode == DataController.mode.HISTORY)
+            if(MainController.instance.GetController<DataController>().currentPlayMode == DataController.mode.MISSION)
             {
                 Task currentTask = MainController.instance.GetController<MissionController>().currentMission.currentTask;
                 if (currentTask && currentTask is TaskEat && ((TaskEat)currentTask).hasFoodType(food.currentFoodType))

@@ -15,7 +15,7 @@ namespace Animals
                 MissionController mc = MainController.instance.GetController<MissionController>();
                 Task currentTask = mc.currentMission.currentTask;
 
-                if (dc != null && dc.currentPlayMode == DataController.mode.HISTORY)
+                if (dc != null && dc.currentPlayMode == DataController.mode.MISSION)
                 {
                     if (currentTask != null && currentTask is TaskPickUpItem && ((TaskPickUpItem)currentTask).itemType == currentType)
                     {

@@ -74,7 +74,7 @@ namespace Animals
 
       //mission
       DataController dc = MainController.instance.GetController<DataController>();
-      if(dc.currentPlayMode == DataController.mode.missions) {
+      if(dc.currentPlayMode == DataController.mode.MISSION) {
         var self = MainController.instance.GetController<LocalizationController>();
         var animal = Enum.GetName(typeof(DataController.animal),dc.currentAnimal);
         var location = Enum.GetName(typeof(DataController.location),dc.currentLocation);

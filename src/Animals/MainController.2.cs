@@ -118,7 +118,8 @@ namespace Animals
             POLICEMEN,
             MILITARY,
             RAM,
-            WINGS
+            WINGS,
+            all
 
         }
 

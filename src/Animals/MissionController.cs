@@ -17,7 +17,7 @@ namespace Animals
         void Start()
         {
             DataController dc = MainController.instance.GetController<DataController>();
-            if (dc.currentPlayMode == DataController.mode.missions)
+            if (dc.currentPlayMode == DataController.mode.MISSION)
             {
                 currentMission = missions[MainController.instance.GetController<DataController>().currentMission];
                 currentMission.Step();

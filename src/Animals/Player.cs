@@ -141,7 +141,7 @@ namespace Animals
             {
                 if(Jump(dir)) {
                   MainController.instance.GetController<SoundController>().PlayMonoSoundForNPC(animalType,SoundController.npsSoundType.jumping,false,true);
-                  if(MainController.instance.GetController<DataController>().currentPlayMode == DataController.mode.missions) {
+                  if(MainController.instance.GetController<DataController>().currentPlayMode == DataController.mode.MISSION) {
                     Task task = MainController.instance.GetController<MissionController>().currentMission.currentTask;
                     if (task is TaskJump) {
                       TaskJump taskJump = task as TaskJump;

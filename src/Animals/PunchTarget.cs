@@ -55,7 +55,7 @@ namespace Animals
 				isCanGroud = false;
 				StartCoroutine(cr_can_ground());
 
-				if (MainController.instance.GetController<DataController>().currentPlayMode == DataController.mode.missions)
+				if (MainController.instance.GetController<DataController>().currentPlayMode == DataController.mode.MISSION)
 	            {
 	                Task task = MainController.instance.GetController<MissionController>().currentMission.currentTask;
 	                if (task != null && task is TaskPunch)

@@ -26,12 +26,12 @@ namespace Animals
                     btn.transform.FindChild("Lock").transform.gameObject.SetActive(false);
                     btn.GetComponent<Button>().interactable = true;
                 }
-                if (btn.buttonMode == DataController.mode.HISTORY && data.dataContainsMission(1))
+                if (btn.buttonMode == DataController.mode.MISSION && data.dataContainsMission(1))
                 {
                     btn.transform.FindChild("Lock").transform.gameObject.SetActive(false);
                     btn.GetComponent<Button>().interactable = true;
                 }
-                else if (btn.buttonMode == DataController.mode.HISTORY && !data.dataContainsMission(1))
+                else if (btn.buttonMode == DataController.mode.MISSION && !data.dataContainsMission(1))
                 {
                     btn.transform.FindChild("Lock").transform.gameObject.SetActive(true);
                     btn.GetComponent<Button>().interactable = false;

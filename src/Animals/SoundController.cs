@@ -177,7 +177,7 @@ namespace Animals
         }
         
         
-        public void PlayMonoSoundForNPC(AnimalController.EntityTypes entityType, npsSoundType soundType, bool looped)
+        public void PlayMonoSoundForNPC(AnimalController.EntityTypes entityType, npsSoundType soundType, bool looped = false)
         {
             SoundGroup sounds = findNPCSoundsGroup(entityType);
             AudioSource freeSource = getFreeSource();
