@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Example
+{
+    static class GameScene
+    {
+        public static void Build(string sceneName)
+        {
+        }
+    }
+}

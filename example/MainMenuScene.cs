@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Example
+{
+    static class MainMenuScene
+    {
+        public static void Build()
+        {
+        }
+    }
+}
