@@ -16,7 +16,7 @@ public class URLButton : MonoBehaviour {
 	private void SetCompanyName() {
 		// Matches on the leading characters of the bundle identifier; with no matching case,
 		// companyName keeps its previous value.
-		switch (bundle.Substring(0,15)) {
+		switch (bundle.Substring(0, bundle.LastIndexOf('.'))) {
 		case "com.evrotro": companyName = "Publisher+One"; break;
 		case "com.sellatia": companyName = "Publisher+Two"; break;
 		case "com.zalteza": companyName = "Publisher+Three"; break;

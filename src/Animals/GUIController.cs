@@ -96,6 +96,7 @@ namespace Animals {
 		}
 		
 		public void showScreenByAnimal () {
+			showScreen<ScreenGame>();
 		}
 
 		public Screen FindScreen<T>() where T : Screen {
