@@ -16,6 +16,8 @@ namespace CnControls
 
         /// <summary>The host's on-screen stick and buttons: hold a virtual axis at a value.</summary>
         public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
+
+        internal static void Reset() { axes.Clear(); }
     }
 
     public class SimpleButton : MonoBehaviour { }

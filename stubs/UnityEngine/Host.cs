@@ -50,6 +50,8 @@ namespace UnityEngine
         /// <summary>Forgets every object and all engine state, for a fresh run.</summary>
         public static void Reset()
         {
+            foreach (var c in Snapshot()) if (Alive(c)) Messages.Send(c, "OnApplicationQuit");
+            foreach (var go in SceneObjects().Where(g => g.transform.parent == null).ToList()) DestroyNow(go);
             foreach (var go in objects.ToList()) go.destroyed = true;
             foreach (var c in live) c.destroyed = true;
             objects.Clear();
@@ -67,6 +69,10 @@ namespace UnityEngine
             Physics.Reset();
             Printed.Clear();
             Random.InitState(0);
+            Debug.isDebugBuild = false;
+            GMHZ_Show.closedEarly = false;
+            GMHZ_Show.IncentivizedAvailable = true;
+            CnControls.CnInputManager.Reset();
         }
 
         /// <summary>Loads a scene now, as the player does at start.</summary>

@@ -347,7 +347,8 @@ namespace UnityEngine
         internal IEnumerator routine;
         internal string methodName;
         internal object waiting;
-        internal float resumeAt;
+        internal double resumeAt;
+        internal int yieldFrame;
         internal bool done;
 
         internal void Advance()
@@ -369,17 +370,18 @@ namespace UnityEngine
                 return;
             }
             waiting = routine.Current;
-            if (waiting is WaitForSeconds w) resumeAt = Time.time + w.seconds;
+            yieldFrame = Time.frame;
+            if (waiting is WaitForSeconds w) resumeAt = Time.preciseTime + w.seconds;
         }
 
         internal bool Ready(bool endOfFrame)
         {
             if (waiting is WaitForEndOfFrame) return endOfFrame;
             if (endOfFrame) return false;
-            if (waiting is WaitForSeconds) return Time.time >= resumeAt - 1e-5f;
+            if (waiting is WaitForSeconds) return Time.preciseTime >= resumeAt - 1e-6;
             if (waiting is Coroutine c) return c.done;
             if (waiting is AsyncOperation a) return a.isDone;
-            return true;
+            return Time.frame > yieldFrame;
         }
 
         internal void Stop()

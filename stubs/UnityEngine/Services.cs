@@ -10,19 +10,26 @@ namespace UnityEngine
 {
     public static class Time
     {
-        static float _time;
+        static double _time;
         public static float timeScale = 1;
         internal static bool inFixedStep;
+        internal static int frame;
 
-        public static float time { get { return _time; } }
+        public static float time { get { return (float)_time; } }
+        internal static double preciseTime { get { return _time; } }
         public static float fixedDeltaTime { get { return Host.FrameTime; } }
         public static float deltaTime { get { return inFixedStep ? Host.FrameTime : Host.FrameTime * timeScale; } }
 
-        internal static void BeginFrame() { _time += Host.FrameTime * timeScale; }
+        internal static void BeginFrame()
+        {
+            _time += (double)Host.FrameTime * timeScale;
+            frame++;
+        }
 
         internal static void Reset()
         {
             _time = 0;
+            frame = 0;
             timeScale = 1;
         }
     }
