@@ -22,13 +22,13 @@ namespace Example
             {
                 switch (w[0])
                 {
-                    case "click": Click(Obj(w[1])); break;
+                    case "click": Click(Obj(Rest(w))); break;
                     case "axis": Input.SetAxis(w[1], F(w[2])); break;
                     case "stick": CnControls.CnInputManager.SetAxis(w[1], F(w[2])); break;
                     case "ad": GMHZ_Show.closedEarly = w[1] == "closed"; break;
                     case "wait": Host.Run(F(w[1])); break;
                     case "screen": Screen(); break;
-                    case "inspect": Inspect(Obj(w[1])); break;
+                    case "inspect": Inspect(Obj(Rest(w))); break;
                     case "menu": Menu(Obj(w[1]), string.Join(" ", w.Skip(2))); break;
                     case "send": Obj(w[1]).SendMessage(w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null); Host.Step(); break;
                     case "move": Obj(w[1]).transform.position = new Vector3(F(w[2]), F(w[3]), F(w[4])); break;
@@ -59,6 +59,9 @@ namespace Example
         }
 
         static float F(string s) { return float.Parse(s, Inv); }
+
+        /// <summary>A PATH that is the rest of the line, so names with spaces can be named.</summary>
+        static string Rest(string[] w) { return string.Join(" ", w.Skip(1)); }
 
         public static GameObject Obj(string path)
         {

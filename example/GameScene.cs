@@ -35,12 +35,7 @@ namespace Example
             {
                 d.currentAnimal = pig ? DataController.animal.PIG : DataController.animal.WOLF;
                 d.currentLocation = sceneName.EndsWith("CITY") ? DataController.location.CITY : DataController.location.FARM;
-                d.allowedMissions = new List<MaxMission>
-                {
-                    new MaxMission { animal = DataController.animal.WOLF, location = DataController.location.CITY, levels = 6 },
-                    new MaxMission { animal = DataController.animal.WOLF, location = DataController.location.FARM, levels = 1 },
-                    new MaxMission { animal = DataController.animal.PIG, location = DataController.location.FARM, levels = 2 },
-                };
+                d.allowedMissions = MainMenuScene.AllowedMissions();
             });
             main = Go("MainController");
             var mainController = Add<MainController>(main);
