@@ -12,7 +12,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>Jobs 1 to 13: the main menu and its meta features, through the scene "mainMenu".</summary>
-    public class MenuTests : Play, IDisposable
+    public class MenuTests : Play
     {
         const string WolfCity = "WOLF_CITY_MISSION_UNLOCKED_LEVEL";
 
@@ -23,14 +23,6 @@ namespace Tests
         static string TextOf(string path) { return Get<Text>(path).text; }
 
         static float Alpha(string path) { return Get<Image>(path).color.a; }
-
-        /// <summary>Ends the scene as a scene load would, so no handler stays on the ads' static events.</summary>
-        public void Dispose()
-        {
-            foreach (var go in Host.SceneObjects().Where(g => g.transform.parent == null)) UnityEngine.Object.DestroyImmediate(go);
-            GMHZ_Show.closedEarly = false;
-            Debug.isDebugBuild = false;
-        }
 
         [Fact]
         public void PickAnimal_LocksAnimalsWithoutMissions()
