@@ -21,6 +21,7 @@ namespace Example
             // from a later visit, hands over and destroys its own object), so it comes first.
             var data = Add<DataController>(Go("DataController"), d =>
             {
+                d.currentAnimal = DataController.animal.WOLF;
                 d.unlockedButtonColor = Color.white;
                 d.lockedButtonColor = Color.grey;
             });
