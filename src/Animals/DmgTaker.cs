@@ -1,11 +1,11 @@
 /*
  * Gives an object hit points and handles what follows a hit: clamped HP with bar updates, squad
  * and NPC reactions, mission task progress, and death. A DmgDealer calls TakeDMG, which lowers HP,
- * lets an NPC victim react by its Type and credits TaskAttack. At zero HP it awards experience,
- * reorganizes squads, advances kill, protect and destroy tasks, or shows the lose screen with an
- * analytics event. Maximum HP is a base value plus the upgrade stat from Upgradeble, recomputed by
- * ChangeCurrentMaxValue. The component registers in CombatController on Start and unregisters in
- * OnActionDestroy.
+ * lets an NPC victim react by its Type and credits TaskAttack and TaskAttackSimple. At zero HP it
+ * awards experience, reorganizes squads, advances kill, protect and destroy tasks, or shows the
+ * lose screen with an analytics event. Maximum HP is a base value plus the upgrade stat from
+ * Upgradeble, recomputed by ChangeCurrentMaxValue. The component registers in CombatController on
+ * Start and unregisters in OnActionDestroy.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -200,7 +200,7 @@ namespace Animals
                             }
                         }
                     }
-                    //--------- TaskAttack -----------
+                    //--------- TaskAttack, TaskAttackSimple -----------
                     if (isModeMission)
                     {
                         Task currentTask = MainController.instance.GetController<MissionController>().currentMission.currentTask;
@@ -217,6 +217,12 @@ namespace Animals
                                 attacktask.alreadyAttacked.Add(this);
 
                             }
+                        }
+                        TaskAttackSimple simpleTask = currentTask as TaskAttackSimple;
+                        if (simpleTask && playerDmgDealer && !simpleTask.isAlreadyBited(this) && simpleTask.isTypeAllowed(npc.type))
+                        {
+                            simpleTask.Progress();
+                            simpleTask.alreadyAttacked.Add(this);
                         }
                     }
 

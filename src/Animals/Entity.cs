@@ -118,7 +118,7 @@ namespace Animals
             if (GetComponent<PunchTarget>() && GetComponent<PunchTarget>().isPunched && GetComponent<PunchTarget>().isCanGroud) {
                 GetComponent<PunchTarget>().isPunched = false;
             }
-            return Physics.Raycast(transform.position, new Vector3(0, -1, 0), ((int)(groundLayer)));
+            return Physics.Raycast(transform.position, new Vector3(0, -1, 0), raycastLength, groundLayer);
         }
 
 

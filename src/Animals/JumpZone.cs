@@ -13,7 +13,7 @@ public class JumpZone : MonoBehaviour {
 
     void OnTriggerExit(Collider other) {
         if (!other.isTrigger && other.GetComponent<Player>()) {
-            playerInZone = other.GetComponent<Player>();
+            playerInZone = null;
         }
     }
 }

@@ -41,8 +41,8 @@ namespace Animals
             }
             else
             {
-                StartCoroutine(cr_update_arrow_pos());
                 punchers = new List<Puncher>(FindObjectsOfType<Puncher>());
+                StartCoroutine(cr_update_arrow_pos());
             }   
         }
 
@@ -84,7 +84,11 @@ namespace Animals
 
         IEnumerator cr_update_arrow_pos()
         {
-            yield return new WaitForSeconds(1f); 
+            while (repeatAmount > 0)
+            {
+                navArrow.targetPos = findClosedTarget();
+                yield return new WaitForSeconds(1f);
+            }
         }
     }
 }

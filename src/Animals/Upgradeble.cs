@@ -21,10 +21,6 @@ namespace Animals
             get
             {
                 int i = 0;
-                if (currentLVL == valuePerLevel.Count)
-                {
-                    return -1;
-                }
                 for (int index = 0; index < currentLVL; index++)
                 {
                     i += valuePerLevel[index].valuePerLevel;

@@ -185,9 +185,9 @@ namespace UnityEngine
             return Host.SceneComponents().OfType<Collider>().Where(c => c.Usable && (layerMask & (1 << c.gameObject.layer)) != 0);
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance)
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
         {
-            return Raycast(new Ray(origin, direction), out _, maxDistance, ~0);
+            return Raycast(new Ray(origin, direction), out _, maxDistance, layerMask);
         }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
