@@ -24,6 +24,7 @@ namespace Example
         static PullController pull;
         static SoundController sounds;
         static GameObject meatPrefab, idlePrefab;
+        static WaterSource lakeWater;
         static readonly Dictionary<string, GameObject> npcs = new Dictionary<string, GameObject>();
 
         public static void Build(string sceneName)
@@ -59,6 +60,7 @@ namespace Example
             Players(pig);
             Pool();
             Squads(pig);
+            Wildlife();
             Missions(pig);
             Extras();
         }
@@ -74,14 +76,15 @@ namespace Example
         static void World()
         {
             Cube("Ground", new Vector3(0, -0.5f, 0), new Vector3(600, 1, 600), null, GroundLayer);
-            var lake = Cube("Lake", new Vector3(30, 0, 30), new Vector3(12, 1, 12), null, WaterLayer, true);
+            // A lake east of the first mission's start (0, 0.5, -20): a few steps after a right turn.
+            var lake = Cube("Lake", new Vector3(9, 0, -20), new Vector3(8, 1, 8), null, WaterLayer, true);
             var water = Add<Food>(lake, f =>
             {
                 f.currentFoodType = Food.FoodType.Water;
                 f.foodEndless = true;
                 f.paramsToRestore = new List<RestoreData> { new RestoreData { par = Food.Parameter.Thrust, amount = 40 } };
             });
-            Add<WaterSource>(lake, w => w.source = water);
+            lakeWater = Add<WaterSource>(lake, w => w.source = water);
             var biome = Cube("BiomeForest", new Vector3(-45, 0, -45), new Vector3(30, 10, 30), null, BiomeLayer, true);
             Add<BiomeSetUp>(biome, b => { b.allowedTypes = new List<AnimalController.EntityTypes> { AnimalController.EntityTypes.BOAR }; b.box = biome.GetComponent<BoxCollider>(); b.gizmosColor = Color.green; });
 
@@ -152,6 +155,7 @@ namespace Example
             gui.familyAvatars = new List<Image> { Image(hud, "FamilyAvatar1"), Image(hud, "FamilyAvatar2") };
             gui.eatButton = Button(hud, "Eat", animals.OnEatClick, "Eat");
             gui.drinkButton = Button(hud, "Drink", animals.OnDrinkClick, "Drink");
+            lakeWater.drinkButton = gui.drinkButton;
             gui.addToHeard = Button(hud, "AddToHerd", animals.OnAddToFamilyClick, "Add to herd");
             foreach (var b in new[] { gui.eatButton, gui.drinkButton, gui.addToHeard }) b.gameObject.SetActive(false);
             gui.attackButton = Add<CnControls.SimpleButton>(UI("Attack", hud));
@@ -162,7 +166,7 @@ namespace Example
             gui.blood.color = Color.red;
             gui.blood.gameObject.SetActive(false);
             var radar = UI("Radar", hud);
-            var points = Enumerable.Range(1, 8).Select(i => (RectTransform)Image(radar.transform, "Point" + i).transform).ToList();
+            var points = Enumerable.Range(1, 24).Select(i => (RectTransform)Image(radar.transform, "Point" + i).transform).ToList();
             var radarScript = Add<Radar>(radar, r => { r.radius = 30; r.radarPoints = points; });
             Button(hud, "RadarPlus", radarScript.OnClickPlus, "+");
             Button(hud, "RadarMinus", radarScript.OnClickMinus, "-");
@@ -283,7 +287,7 @@ namespace Example
                 n.minTimeBeforeTurn = 0.2f;
                 n.maxTimeBeforeTurn = 0.5f;
                 n.idleBehavorPrefub = idlePrefab.GetComponent<IdleBehaivor>();
-                n.minDistanceToRunAway = 15;
+                n.minDistanceToRunAway = 6;
             });
             Add<DmgTaker>(go, t => { t.maxHP = hp; t.type = side; t.canTakeDmg = true; t.hpBar = HealthBar(go); });
             Add<DmgDealer>(go, d => { d.dmg = dmg; d.attackZone = Sphere(go, 1.5f, true); d.attackZone.center = new Vector3(0, 0, 0.8f); d.autoTargetRange = 2.5f; d.attackCD = 1; });
@@ -343,7 +347,7 @@ namespace Example
         {
             var go = Prefab(name);
             go.tag = "Player";
-            Add<Rigidbody>(go);
+            Add<Rigidbody>(go, r => r.mass = 10);
             Box(go, Vector3.one);
             var player = Add<Player>(go, p =>
             {
@@ -351,7 +355,7 @@ namespace Example
                 p.animator = Add<Animator>(go);
                 p.rotationSpeed = 3;
                 p.movementForce = 6;
-                p.jumpSpeed = 6;
+                p.jumpSpeed = 8;
                 p.jumpCD = 1;
                 p.groundLayer = 1 << GroundLayer;
                 p.raycastLength = 1;
@@ -384,7 +388,7 @@ namespace Example
                     f.PrefsName = key + "_FAMILY";
                 });
             }
-            else Add<SquadLeader>(go);
+            else Add<SquadLeader>(go, l => l.player = player);
             return player;
         }
 
@@ -404,7 +408,9 @@ namespace Example
 
             for (int i = 0; i < 2; i++)
             {
-                var cub = Npc("WolfCub" + (i + 1), AnimalController.EntityTypes.WOLF, DmgTaker.Type.ally, 40, 5, false, null, new Vector3(-6 - 3 * i, 0.5f, 6));
+                // Waiting west of the first mission's start, a few steps apart.
+                var cub = Npc("WolfCub" + (i + 1), AnimalController.EntityTypes.WOLF, DmgTaker.Type.ally, 40, 5, false, null, new Vector3(-6 - 4 * i, 0.5f, -20));
+                cub.GetComponent<NPC>().currentBehaivorType = NPC.behaviorType.standStill;
                 Add<PossibleFamilyMember>(cub, f => f.textIndicator = Label(cub));
             }
         }
@@ -416,6 +422,40 @@ namespace Example
             Add<SquadMember>(member, m => { m.textIndicator = Label(member); m.label = "Buddy"; });
             var squadMemberPrefab = Npc("SquadPigPrefab", AnimalController.EntityTypes.PIG, DmgTaker.Type.ally, 50, 8);
             Add<SquadMember>(squadMemberPrefab, m => { m.textIndicator = Label(squadMemberPrefab); m.label = "Helper"; });
+        }
+    
+        // ---------------------------------------------------------------- food and patrols
+
+        static void Wildlife()
+        {
+            // A snack just behind the first mission's start.
+            var snack = Go("Snack", null, new Vector3(0, 0.15f, -24));
+            Box(snack, new Vector3(0.6f, 0.3f, 0.6f));
+            Add<Food>(snack, f =>
+            {
+                f.currentFoodType = Food.FoodType.Meat;
+                f.paramsToRestore = new List<RestoreData> { new RestoreData { par = Food.Parameter.Hunger, amount = 30 }, new RestoreData { par = Food.Parameter.HP, amount = 10 } };
+            });
+
+            Patrol("PatrolBoar", AnimalController.EntityTypes.BOAR, DmgTaker.Type.enemy, NPC.behaviorType.patruleCircle,
+                new Vector3(20, 0.5f, -44), new Vector3(26, 0.5f, -44), new Vector3(26, 0.5f, -38), new Vector3(20, 0.5f, -38));
+            Patrol("PatrolSheep", AnimalController.EntityTypes.SHEEP, DmgTaker.Type.neutral, NPC.behaviorType.patrulePingPong,
+                new Vector3(-20, 0.5f, -44), new Vector3(-20, 0.5f, -40), new Vector3(-20, 0.5f, -36));
+        }
+
+        /// <summary>An NPC walking its WayPointPatrule points (trigger spheres) in a circle or back and forth.</summary>
+        static void Patrol(string name, AnimalController.EntityTypes type, DmgTaker.Type side, NPC.behaviorType behaviour, params Vector3[] points)
+        {
+            var route = Go(name + "Route");
+            var waypoints = points.Select((p, i) =>
+            {
+                var point = Go("Point" + (i + 1), route.transform, p);
+                Sphere(point, 1, true);
+                return Add<WayPointPatrule>(point);
+            }).ToList();
+            var npc = Npc(name, type, side, 40, 5, false, null, points[0]).GetComponent<NPC>();
+            npc.currentBehaivorType = behaviour;
+            npc.waypoints = waypoints;
         }
     }
 }

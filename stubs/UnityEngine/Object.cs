@@ -14,10 +14,11 @@ namespace UnityEngine
         internal bool destroyPending;
         string _name;
 
+        // A component's name is its GameObject's name, as in Unity.
         public string name
         {
-            get { return _name; }
-            set { _name = value; }
+            get { return this is Component c && c.go != null ? c.go.name : _name; }
+            set { if (this is Component c && c.go != null) c.go.name = value; else _name = value; }
         }
 
         static bool IsNull(Object o)
