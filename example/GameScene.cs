@@ -165,7 +165,7 @@ namespace Example
             gui.blood = Image(hud, "Blood");
             gui.blood.color = Color.red;
             gui.blood.gameObject.SetActive(false);
-            var radar = UI("Radar", hud);
+            var radar = UI("Radar", canvas);
             var points = Enumerable.Range(1, 24).Select(i => (RectTransform)Image(radar.transform, "Point" + i).transform).ToList();
             var radarScript = Add<Radar>(radar, r => { r.radius = 30; r.radarPoints = points; });
             Button(hud, "RadarPlus", radarScript.OnClickPlus, "+");

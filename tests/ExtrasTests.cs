@@ -100,16 +100,13 @@ namespace Tests
 
         static Image[] Points()
         {
-            return Enumerable.Range(1, 24).Select(i => Get<Image>("Canvas/ScreenGame/Radar/Point" + i)).Where(i => i.gameObject.activeSelf).ToArray();
+            return Enumerable.Range(1, 24).Select(i => Get<Image>("Canvas/Radar/Point" + i)).Where(i => i.gameObject.activeSelf).ToArray();
         }
-
-        // The radar runs from the level's first frame until the mission's slides hide the HUD at 0.5 s
-        // (see the report: its loop is started only in Start, so it stays stopped after that).
 
         [Fact]
         public void Radar_MarksNpcsAndItemsByKind_AndZooms()
         {
-            Do("load WOLF_CITY", "wait 0.2");
+            Do("load WOLF_CITY", "wait 0.6", "click Next", "click Next", "click Next", "wait 0.2");
             var points = Points();
             Assert.Contains(points, p => p.color.Equals(Color.cyan));   // a possible family member
             Vector3 offset = Pos("SpinningCoin") - Pos(Wolf);
@@ -127,8 +124,8 @@ namespace Tests
             Assert.DoesNotContain(Points(), p => p.color.Equals(Color.yellow));
             Do("move " + Wolf + " 0 0.5 0", "axis Horizontal 1", "wait 0.1", "axis Horizontal 0", "wait 0.06");
             Assert.True(CoinMarked((Pos("SpinningCoin") - Pos(Wolf)) * 2));
-            Assert.Equal(Obj(Wolf).transform.localEulerAngles.y, Obj("Canvas/ScreenGame/Radar").transform.localEulerAngles.z, 1);
-            Assert.NotEqual(0, Obj("Canvas/ScreenGame/Radar").transform.localEulerAngles.z);
+            Assert.Equal(Obj(Wolf).transform.localEulerAngles.y, Obj("Canvas/Radar").transform.localEulerAngles.z, 1);
+            Assert.NotEqual(0, Obj("Canvas/Radar").transform.localEulerAngles.z);
         }
 
         /// <summary>A yellow item point at the coin's offset, scaled, seen from above (x, z).</summary>

@@ -69,6 +69,9 @@ namespace Tests
             Do("wait 1.5");
             Assert.InRange(Me.transform.position.y, 0.4f, 0.6f);
             Assert.Equal(0, Me.currentJumpCD);
+            Forget();
+            Do("move Wolf(Clone) 0 30 -20", "axis Jump 1", "wait 0.1", "axis Jump 0");
+            Assert.False(Printed("sound: wolf_jump"));   // no jump in the air
         }
 
         [Fact]
@@ -301,6 +304,7 @@ namespace Tests
             Assert.Equal(5, exp.currentExp);
             Assert.Equal(60, exp.ExpToReachLevel);
             Assert.Equal(1, PlayerPrefs.GetInt("WOLF_LVL"));
+            Assert.Equal(5, PlayerPrefs.GetInt("WOLF_EXP"));
             Assert.Equal("Level: 2", TextOf("Canvas/ScreenStats/Level"));
             Assert.True(Printed("ad: interstitial"));
             exp.currentExp += 10;

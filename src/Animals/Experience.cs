@@ -66,6 +66,7 @@ namespace Animals
                     if (value >= ExpToReachLevel)
                     {
                         _currentExp = value - ExpToReachLevel;
+                        PlayerPrefs.SetInt(PrefsExp, _currentExp);
                         currentLvl++;
                         ExpToReachLevel = expToReach[currentLvl];
                     }
