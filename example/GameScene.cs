@@ -263,6 +263,17 @@ namespace Example
             });
         }
 
+        static void Movement(Entity e, float rotationSpeed, float force, float jump)
+        {
+            e.animator = Add<Animator>(e.gameObject);
+            e.rotationSpeed = rotationSpeed;
+            e.movementForce = force;
+            e.jumpSpeed = jump;
+            e.jumpCD = 1;
+            e.groundLayer = 1 << GroundLayer;
+            e.raycastLength = 1;
+        }
+
         /// <summary>An NPC prefab: body, NPC brain, hit points and, when it deals damage, a bite.</summary>
         public static GameObject Npc(string name, AnimalController.EntityTypes type, DmgTaker.Type side, int hp, int dmg, bool prefab = true, Transform parent = null, Vector3 position = default(Vector3))
         {
@@ -273,13 +284,7 @@ namespace Example
             var npc = Add<NPC>(go, n =>
             {
                 n.type = type;
-                n.animator = Add<Animator>(go);
-                n.rotationSpeed = 6;
-                n.movementForce = 3;
-                n.jumpSpeed = 5;
-                n.jumpCD = 1;
-                n.groundLayer = 1 << GroundLayer;
-                n.raycastLength = 1;
+                Movement(n, 6, 3, 5);
                 n.visionDistance = 20;
                 n.radius = 8;
                 n.minIdleTime = 0.5f;
@@ -352,13 +357,7 @@ namespace Example
             var player = Add<Player>(go, p =>
             {
                 p.animalType = type;
-                p.animator = Add<Animator>(go);
-                p.rotationSpeed = 3;
-                p.movementForce = 6;
-                p.jumpSpeed = 8;
-                p.jumpCD = 1;
-                p.groundLayer = 1 << GroundLayer;
-                p.raycastLength = 1;
+                Movement(p, 3, 6, 8);
             });
             string key = name.ToUpperInvariant();
             Add<DmgTaker>(go, t => { t.maxHP = 100; t.type = DmgTaker.Type.ally; t.canTakeDmg = true; t.PrefsKey = key + "_HP"; t.valuePerLevel = Levels(); });

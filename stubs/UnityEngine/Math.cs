@@ -22,9 +22,7 @@ namespace UnityEngine
         public static Vector3 up => new Vector3(0f, 1f, 0f);
         public static Vector3 down => new Vector3(0f, -1f, 0f);
         public static Vector3 forward => new Vector3(0f, 0f, 1f);
-        public static Vector3 back => new Vector3(0f, 0f, -1f);
         public static Vector3 right => new Vector3(1f, 0f, 0f);
-        public static Vector3 left => new Vector3(-1f, 0f, 0f);
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
@@ -54,11 +52,6 @@ namespace UnityEngine
         public static Vector3 Cross(Vector3 a, Vector3 b) =>
             new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
         public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
-        public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
-        }
 
         public override string ToString() =>
             string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z);
@@ -203,12 +196,6 @@ namespace UnityEngine
             return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
         }
 
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float d = MathF.Min(MathF.Abs(Dot(a, b)), 1f);
-            return d > 1f - 1e-6f ? 0f : MathF.Acos(d) * 2f * Mathf.Rad2Deg;
-        }
-
         private static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
 
         private static Quaternion Normalize(Quaternion q)
@@ -248,18 +235,13 @@ namespace UnityEngine
 
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
         public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
-        public static float Clamp01(float value) => value < 0f ? 0f : value > 1f ? 1f : value;
+        internal static float Clamp01(float value) => value < 0f ? 0f : value > 1f ? 1f : value;
         public static float Abs(float f) => MathF.Abs(f);
         public static float Min(float a, float b) => a < b ? a : b;
         public static float Max(float a, float b) => a > b ? a : b;
         public static float Sqrt(float f) => MathF.Sqrt(f);
         public static float Sin(float f) => MathF.Sin(f);
         public static float Cos(float f) => MathF.Cos(f);
-        public static float Atan2(float y, float x) => MathF.Atan2(y, x);
-        public static bool Approximately(float a, float b) =>
-            MathF.Abs(b - a) < MathF.Max(1e-6f * MathF.Max(MathF.Abs(a), MathF.Abs(b)), float.Epsilon * 8f);
-        public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-        public static float Repeat(float t, float length) => Clamp(t - MathF.Floor(t / length) * length, 0f, length);
     }
 
     public struct Color
@@ -272,13 +254,10 @@ namespace UnityEngine
         public static Color black => new Color(0f, 0f, 0f);
         public static Color red => new Color(1f, 0f, 0f);
         public static Color green => new Color(0f, 1f, 0f);
-        public static Color blue => new Color(0f, 0f, 1f);
         public static Color yellow => new Color(1f, 0.92f, 0.016f);
         public static Color cyan => new Color(0f, 1f, 1f);
         public static Color gray => new Color(0.5f, 0.5f, 0.5f);
         public static Color grey => new Color(0.5f, 0.5f, 0.5f);
-        public static Color clear => new Color(0f, 0f, 0f, 0f);
-        public static Color magenta => new Color(1f, 0f, 1f);
 
         public override string ToString() =>
             string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
@@ -347,7 +326,7 @@ namespace UnityEngine
             minInclusive + (maxInclusive - minInclusive) * value;
 
         // Uniform in [0, 1], both ends included.
-        public static float value => (float)(_rng.Next() / (double)(int.MaxValue - 1));
+        static float value => (float)(_rng.Next() / (double)(int.MaxValue - 1));
 
         public static Vector3 insideUnitSphere
         {
@@ -357,18 +336,6 @@ namespace UnityEngine
                 {
                     var p = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
                     if (p.sqrMagnitude <= 1f) return p;
-                }
-            }
-        }
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                while (true)
-                {
-                    float px = Range(-1f, 1f), py = Range(-1f, 1f);
-                    if (px * px + py * py <= 1f) return new Vector2(px, py);
                 }
             }
         }

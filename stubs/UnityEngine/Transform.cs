@@ -91,8 +91,6 @@ namespace UnityEngine
             set { localRotation = Quaternion.Euler(value); }
         }
 
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
-
         public Vector3 TransformPoint(Vector3 p)
         {
             return position + rotation * Vector3.Scale(lossyScale, p);
