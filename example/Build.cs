@@ -69,6 +69,12 @@ namespace Example
             return new TextAsset(System.IO.File.ReadAllText(path)) { name = language };
         }
 
+        /// <summary>A private [SerializeField] field, as the inspector sets it.</summary>
+        public static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
+        }
+
         public static Sprite Sprite(string name) { return new Sprite { name = name }; }
         public static Mesh Mesh(string name) { return new Mesh { name = name }; }
         public static AudioClip Clip(string name, float seconds = 0.5f) { return AudioClip.Create(name, (int)(seconds * 44100), 1, 44100, false); }

@@ -142,16 +142,10 @@ namespace Example
             var frog = Go("Frog", null, new Vector3(-25, 0.5f, 5));
             Add<Rigidbody>(frog, r => r.isKinematic = true);
             Box(frog, new Vector3(0.5f, 0.5f, 0.5f));
-            Add<Jumper>(frog, j => { Field(j, "jumpCD", 5f); Field(j, "jumpDist", 2f); });
+            Add<Jumper>(frog, j => { Set(j, "jumpCD", 5f); Set(j, "jumpDist", 2f); });
             var bouncer = Go("Bouncer", null, new Vector3(-27, 0.5f, 5));
             Box(bouncer, new Vector3(0.5f, 0.5f, 0.5f));
-            Add<JumperTransform>(bouncer, j => Field(j, "jumpForce", 10f));
-        }
-
-        /// <summary>A private [SerializeField] value, as the inspector sets it.</summary>
-        static void Field(object target, string name, object value)
-        {
-            target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
+            Add<JumperTransform>(bouncer, j => Set(j, "jumpForce", 10f));
         }
 
         static GameObject Prop(string name, Transform parent, Vector3 position)

@@ -3,7 +3,6 @@
 // button, the rating window, the store links, the notification sender and the level menu. Layout and
 // inspector values only; everything the menu does comes from src/.
 using System.Collections.Generic;
-using System.Reflection;
 using Animals;
 using TalroDor.VSRATE;
 using UnityEngine;
@@ -365,12 +364,6 @@ namespace Example
         static void Field(LocalizationController localization, string key, Text text)
         {
             localization.fieldForLocalization.Add(new LocalizationField { Key = key, GUITextField = text });
-        }
-
-        /// <summary>A private [SerializeField] field, as the inspector sets it.</summary>
-        static void Set(object target, string field, object value)
-        {
-            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
         }
     }
 }
