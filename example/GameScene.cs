@@ -130,6 +130,12 @@ namespace Example
             return Add<GUIIndicator>(go, i => { i.lowValueIndicator = Add<Animator>(go); i.barIndicator = Image(go.transform, "Bar"); });
         }
 
+        static void RestartAndMenu(Transform panel)
+        {
+            Button(panel, "Restart", gui.RestartGame, "Restart");
+            Button(panel, "MainMenu", gui.ToMainMenu, "Main menu");
+        }
+
         static void Gui()
         {
             var canvas = UI("Canvas", null).transform;
@@ -177,18 +183,15 @@ namespace Example
             pause.missionName = Text(p, "MissionName");
             pause.missionText = Text(p, "MissionText");
             Button(p, "Resume", game.ShowThisScreen, "Resume");
-            Button(p, "Restart", gui.RestartGame, "Restart");
-            Button(p, "MainMenu", gui.ToMainMenu, "Main menu");
+            RestartAndMenu(p);
 
             Transform v = Panel(victory);
             victory.goldAmount = Text(v, "GoldAmount");
             Button(v, "NextLevel", gui.NextLevel, "Next level");
-            Button(v, "Restart", gui.RestartGame, "Restart");
-            Button(v, "MainMenu", gui.ToMainMenu, "Main menu");
+            RestartAndMenu(v);
 
             Transform l = Panel(lose);
-            Button(l, "Restart", gui.RestartGame, "Restart");
-            Button(l, "MainMenu", gui.ToMainMenu, "Main menu");
+            RestartAndMenu(l);
 
             Transform t = Panel(text);
             text.missionName = Text(t, "MissionName");

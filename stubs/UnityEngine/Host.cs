@@ -18,7 +18,6 @@ namespace UnityEngine
         static readonly List<(string name, Action build)> scenes = new List<(string, Action)>();
         static long counter;
         static int batch;
-        static List<Component> deferred = new List<Component>();
         internal static string pendingScene;
         internal static AsyncOperation pendingAsync;
         internal static string activeScene = "";
@@ -42,8 +41,6 @@ namespace UnityEngine
             scenes.Add((name, build));
         }
 
-        public static IEnumerable<string> SceneNames { get { return scenes.Select(s => s.name); } }
-
         internal static int SceneIndex(string name) { return scenes.FindIndex(s => s.name == name); }
         internal static string SceneName(int index) { return index >= 0 && index < scenes.Count ? scenes[index].name : null; }
 
@@ -57,7 +54,6 @@ namespace UnityEngine
             objects.Clear();
             live.Clear();
             toDestroy.Clear();
-            deferred.Clear();
             batch = 0;
             pendingScene = null;
             pendingAsync = null;
@@ -150,7 +146,6 @@ namespace UnityEngine
 
         internal static void Register(GameObject go)
         {
-            go.order = NextOrder();
             objects.Add(go);
         }
 
@@ -180,8 +175,7 @@ namespace UnityEngine
         internal static void ComponentAdded(Component c)
         {
             live.Add(c);
-            if (Building) deferred.Add(c);
-            else if (!c.go.IsPrefab && c.go.activeInHierarchy) Wake(c);
+            if (!Building && !c.go.IsPrefab && c.go.activeInHierarchy) Wake(c);
         }
 
         static void Wake(Component c)
@@ -336,7 +330,6 @@ namespace UnityEngine
             var before = new HashSet<GameObject>(objects);
             using (Batch()) scenes[index].build();
             var made = objects.Where(g => !before.Contains(g)).ToList();
-            deferred.Clear();
             Activate(made);
             Print("scene: " + name);
         }

@@ -112,7 +112,7 @@ namespace UnityEngine
     {
         internal GameObject go;
         internal long order;
-        internal bool awoken, started, enabledCalled;
+        internal bool awoken, started;
 
         public GameObject gameObject { get { return go; } }
         public Transform transform { get { return go.transform; } }
@@ -214,7 +214,6 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool active = true, kept, prefab;
-        internal long order;
         Transform _transform;
 
         public string tag = "Untagged";
