@@ -91,7 +91,7 @@ namespace Example
                 var hits = Physics.RaycastAll(cam.ScreenPointToRay(Input.mousePosition), 10000, ~0);
                 if (hits.Length == 0) throw new CommandError("tap hits nothing at " + go.name);
                 Host.Print("tap: " + hits[0].collider.name);
-                hits[0].collider.gameObject.SendMessage("OnMouseDown");
+                hits[0].collider.gameObject.SendMessage("OnMouseDown", null, SendMessageOptions.DontRequireReceiver);
             }
             Host.Step();
         }

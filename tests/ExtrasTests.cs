@@ -88,12 +88,15 @@ namespace Tests
         [Fact]
         public void Sounds_AGuiSoundIsDroppedWhileAllThreeSourcesPlay()
         {
+            PlayerPrefs.SetInt("Gold", 1000);
             StartGame();
-            // Each tap of Pause and Resume clicks; the clip is 0.1 s and time stands still while paused.
+            // Each tap of Pause and Resume clicks; the clip is 0.1 s of real time, which runs on while paused.
             Do("click Pause", "click Resume", "click Pause", "click Resume");
             Assert.Equal(3, Count("sound: click"));
             Do("wait 0.2", "click Pause");
             Assert.Equal(4, Count("sound: click"));
+            Do("click Resume", "wait 0.2", "click Stats", "wait 0.2", "click UpgradeHP", "wait 0.2", "click UpgradeHunger", "wait 0.2", "click UpgradeWater", "wait 0.2", "click UpgradeHP");
+            Assert.Equal(10, Count("sound: click"));
         }
 
         // ---------------------------------------------------------------- 41 radar
@@ -277,6 +280,8 @@ namespace Tests
             Assert.True(Pos("Frog").y > frog && Pos("Bouncer").y > bouncer);
             Assert.Equal(3, Get<Animator>("AnimTester").GetInteger("switch"));
             Assert.Same(Get<CullDistances>("Main Camera").distances, Get<Camera>("Main Camera").layerCullDistances);
+            Do("click Car");
+            Assert.True(Printed("tap: Car") && !Printed("error"));
         }
 
         [Fact]
@@ -304,7 +309,8 @@ namespace Tests
         public void Editor_SortChildesInParent_AndPathClearData()
         {
             StartGame();
-            Do("menu Props Sort objects by name put in groups");
+            Do("menu Props Sort objects by name put in groups", "menu Props Sort objects by name put in groups");
+            Assert.True(Printed("error: Cannot put SortedObjects under its own child"));
             Assert.Equal(2, Obj("Props/SortedObjects/Tree").transform.childCount);
             Assert.Equal(2, Obj("Props/SortedObjects/Rock").transform.childCount);
             Assert.NotNull(Host.Find("Props/SortedObjects/Lamp/Lamp"));

@@ -124,6 +124,8 @@ namespace Tests
             Do("click Drink");
             Assert.True(Printed("sound: wolf_drink"));
             Assert.Equal(90, thirst.currentValue);
+            Do("click Drink", "wait 0.1");
+            Assert.Equal(1, Fill("Canvas/ScreenGame/Thirst/Bar"));
         }
 
         [Fact]
@@ -152,6 +154,8 @@ namespace Tests
             Assert.Equal(1, PlayerPrefs.GetInt("WOLF_HP"));
             Do("click Close");
             Assert.Equal(1, Time.timeScale);
+            Do("load WOLF_CITY");
+            Assert.False(Printed("error"));
         }
 
         [Fact]

@@ -42,13 +42,13 @@ namespace UnityEngine
             get
             {
                 if (playedAt < 0 || paused || clip == null) return false;
-                return loop || Time.time - playedAt < clip.length;
+                return loop || Time.unscaledTime - playedAt < clip.length;
             }
         }
 
         public void Play()
         {
-            playedAt = Time.time;
+            playedAt = Time.unscaledTime;
             paused = false;
             Host.Print("sound: " + (clip != null ? clip.name : "(none)") + (loop ? " (looped)" : ""));
         }

@@ -237,7 +237,7 @@ namespace UnityEngine
         {
             get
             {
-                for (Transform t = _transform; t != null; t = t.parent)
+                for (Transform t = _transform; (object)t != null; t = t.parent)
                     if (!t.gameObject.active) return false;
                 return !destroyed;
             }
@@ -320,9 +320,9 @@ namespace UnityEngine
             foreach (var child in t.children.ToList()) Collect(child, result, includeInactive);
         }
 
-        public void SendMessage(string methodName, object value = null)
+        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
-            bool received = false;
+            bool received = options == SendMessageOptions.DontRequireReceiver;
             foreach (var mb in components.OfType<MonoBehaviour>().ToList())
             {
                 MethodInfo m = Messages.Find(mb.GetType(), methodName);
@@ -340,6 +340,8 @@ namespace UnityEngine
             return Host.SceneObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
         }
     }
+
+    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
     public class Coroutine : YieldInstruction
     {

@@ -10,12 +10,13 @@ namespace UnityEngine
 {
     public static class Time
     {
-        static double _time;
+        static double _time, _unscaledTime;
         public static float timeScale = 1;
         internal static bool inFixedStep;
         internal static int frame;
 
         public static float time { get { return (float)_time; } }
+        internal static float unscaledTime { get { return (float)_unscaledTime; } }
         internal static double preciseTime { get { return _time; } }
         public static float fixedDeltaTime { get { return Host.FrameTime; } }
         public static float deltaTime { get { return inFixedStep ? Host.FrameTime : Host.FrameTime * timeScale; } }
@@ -23,12 +24,13 @@ namespace UnityEngine
         internal static void BeginFrame()
         {
             _time += (double)Host.FrameTime * timeScale;
+            _unscaledTime += Host.FrameTime;
             frame++;
         }
 
         internal static void Reset()
         {
-            _time = 0;
+            _time = _unscaledTime = 0;
             frame = 0;
             timeScale = 1;
         }

@@ -38,6 +38,12 @@ namespace UnityEngine
 
         public void SetParent(Transform p, bool worldPositionStays)
         {
+            for (Transform t = p; t != null; t = t._parent)
+                if (t == this)
+                {
+                    Debug.LogError("Cannot put " + name + " under its own child " + p.name);
+                    return;
+                }
             Vector3 pos = position;
             Quaternion rot = rotation;
             Vector3 scale = lossyScale;

@@ -37,7 +37,13 @@ namespace UnityEngine.UI
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public float fillAmount = 1;
+        float _fillAmount = 1;
+
+        public float fillAmount
+        {
+            get { return _fillAmount; }
+            set { _fillAmount = Mathf.Clamp01(value); }
+        }
     }
 
     public class Slider : Behaviour
