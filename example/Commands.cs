@@ -29,7 +29,7 @@ namespace Example
                     case "wait": Host.Run(F(w[1])); break;
                     case "screen": Screen(); break;
                     case "inspect": Inspect(Obj(Rest(w))); break;
-                    case "menu": Menu(Obj(w[1]), string.Join(" ", w.Skip(2))); break;
+                    case "menu": Menu(w); break;
                     case "send": Obj(w[1]).SendMessage(w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null); Host.Step(); break;
                     case "move": Obj(w[1]).transform.position = new Vector3(F(w[2]), F(w[3]), F(w[4])); break;
                     case "load": Host.Load(w[1]); Host.Step(); break;
@@ -133,9 +133,23 @@ namespace Example
             return Convert.ToString(v, Inv);
         }
 
-        static void Menu(GameObject go, string label)
+        /// <summary>`menu PATH [COMPONENT/]LABEL`: PATH may hold spaces (the first object named by the
+        /// leading words that has the item wins); COMPONENT picks one of several components with that label.</summary>
+        static void Menu(string[] w)
         {
-            foreach (var c in go.GetComponents<MonoBehaviour>())
+            for (int i = 2; i < w.Length; i++)
+            {
+                GameObject go = Host.Find(string.Join(" ", w.Skip(1).Take(i - 1)));
+                if (go != null && Menu(go, string.Join(" ", w.Skip(i)))) return;
+            }
+            throw new CommandError("no context menu: " + Rest(w));
+        }
+
+        static bool Menu(GameObject go, string item)
+        {
+            string[] parts = item.Split('/', 2);
+            string label = parts[parts.Length - 1];
+            foreach (var c in go.GetComponents<MonoBehaviour>().Where(c => parts.Length == 1 || c.GetType().Name == parts[0]))
                 for (Type t = c.GetType(); t != null; t = t.BaseType)
                     foreach (var m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                         if (m.GetCustomAttributes<ContextMenu>().Any(a => a.menuItem == label))
@@ -143,9 +157,9 @@ namespace Example
                             Host.Print("menu: " + c.GetType().Name + "/" + label);
                             m.Invoke(c, null);
                             Host.Step();
-                            return;
+                            return true;
                         }
-            throw new CommandError("no context menu '" + label + "' on " + go.name);
+            return false;
         }
     }
 }

@@ -177,7 +177,14 @@ namespace Example
 
             var raid = Mission(root, 4, new Vector3(-60, 0.5f, 60), 250, 50, "Boars raid the hills.", "Kill their leader and two of his sheep, guard the cub, then run from the bear.");
             var leader = Task<TaskKillSpecific>(raid, "KillLeader");
-            leader.dmgTakers = new List<DmgTaker> { Target(raid, "BoarLeader", AnimalController.EntityTypes.BOAR, DmgTaker.Type.enemy, 45, 5, new Vector3(-60, 0.5f, 64)).GetComponent<DmgTaker>() };
+            var boarLeader = Target(raid, "BoarLeader", AnimalController.EntityTypes.BOAR, DmgTaker.Type.enemy, 45, 5, new Vector3(-60, 0.5f, 64));
+            leader.dmgTakers = new List<DmgTaker> { boarLeader.GetComponent<DmgTaker>() };
+            var pack = Add<SquadLeader>(boarLeader);
+            for (int i = 1; i <= 2; i++)
+            {
+                var boar = Target(raid, "PackBoar" + i, AnimalController.EntityTypes.BOAR, DmgTaker.Type.enemy, 30, 3, new Vector3(-52, 0.5f, 58 + 4 * i));
+                pack.squadMembers.Add(Add<SquadMember>(boar, m => { m.squadLeader = pack; m.textIndicator = Label(boar); }));
+            }
             var two = Task<TaskKillSpecificAmounted>(raid, "KillTwoSheep");
             two.amount = 2;
             two.dmgTakers = Enumerable.Range(1, 3).Select(i => Target(raid, "RaidSheep" + i, AnimalController.EntityTypes.SHEEP, DmgTaker.Type.neutral, 30, 0, new Vector3(-66 + 3 * i, 0.5f, 70)).GetComponent<DmgTaker>()).ToList();

@@ -148,6 +148,8 @@ namespace Example
             var lookAt = Screen<ScreenLookAt>(canvas, "ScreenLookAt", false);
             pause.screenPauseGame = true;
             stats.screenPauseGame = true;
+            victory.screenPauseGame = true;
+            lose.screenPauseGame = true;
             gui.screens = new List<Animals.Screen> { game, pause, victory, lose, text, stats, lookAt };
             gui.activeScreen = game;
 
@@ -197,6 +199,7 @@ namespace Example
             text.missionName = Text(t, "MissionName");
             text.missionText = Text(t, "MissionText");
             Button(t, "Next", text.SetNextSlide, "Next");
+            main.GetComponentInChildren<LocalizationController>().missionDiscription = new List<Text> { text.missionText };
 
             Transform s = Panel(stats);
             stats.upgradeHPCost = Text(s, "UpgradeHPCost");
@@ -410,9 +413,8 @@ namespace Example
 
             for (int i = 0; i < 2; i++)
             {
-                // Waiting west of the first mission's start, a few steps apart.
+                // Wandering west of the first mission's start, a few steps apart.
                 var cub = Npc("WolfCub" + (i + 1), AnimalController.EntityTypes.WOLF, DmgTaker.Type.ally, 40, 5, false, null, new Vector3(-6 - 4 * i, 0.5f, -20));
-                cub.GetComponent<NPC>().currentBehaivorType = NPC.behaviorType.standStill;
                 Add<PossibleFamilyMember>(cub, f => f.textIndicator = Label(cub));
             }
         }

@@ -413,8 +413,13 @@ namespace Tests
             Assert.Null(npc.currentBehaivor);
             Assert.True(idle == null);
 
-            Do("move Main Camera 0 0 0", "menu Main Camera UpdatePos");
+            Obj("Main Camera").transform.position = Vector3.zero;
+            Do("menu Main Camera UpdatePos");
+            Assert.True(Printed("menu: FollowCamera/UpdatePos"));
             Assert.Equal(Pos(Wolf) + new Vector3(0, 6, -10), Pos("Main Camera"), new Tolerance(0.01f));
+            PlayerPrefs.SetInt("WOLF_HUNGER", 1);
+            Do("menu " + Wolf + " Hunger/Clear stat");
+            Assert.Equal(0, PlayerPrefs.GetInt("WOLF_HUNGER"));
 
             Get<Text>("Canvas/ScreenGame/Gold").text = "x";
             Do("menu MainController/Localization Update Localization");

@@ -57,6 +57,7 @@ namespace Tests
         {
             Do("load WOLF_CITY", "wait 1");
             Assert.True(Shown("ScreenMissionText"));
+            Assert.Equal("Hunt down the sheep.", Get<Text>("Canvas/ScreenMissionText/MissionText").text);
             Do("click Next");
             Assert.Equal("Two sheep graze ahead.", Get<Text>("Canvas/ScreenMissionText/MissionText").text);
             Do("click Next", "click Next");
@@ -172,6 +173,7 @@ namespace Tests
             Assert.Equal("Puncher1", arrow.targetPos.name);
             Do("move Wolf(Clone) 50 0.5 74.2", "wait 0.1");
             Assert.True(Get<PunchTarget>("Wolf(Clone)").isPunched);
+            Assert.True(Obj("Wolf(Clone)").transform.position.y > 0.6f);
             Do("wait 2.1");
             Assert.True(Shown("ScreenVictory"));
         }

@@ -64,6 +64,7 @@ namespace Tests
             Forget();
             Do("axis Jump 1", "wait 0.1", "axis Jump 0");
             Assert.True(Printed("sound: wolf_jump"));
+            Assert.InRange(Fill("Canvas/ScreenGame/JumpCD/Fill"), 0.5f, 0.99f);
             Do("wait 0.5");
             Assert.True(Me.transform.position.y > 1);
             Do("wait 1.5");
@@ -178,13 +179,16 @@ namespace Tests
             Assert.Equal("Grey", cub.label);
             Assert.Equal("Grey", TextOf("WolfCub1/Label/Title"));
             Assert.Null(Obj("WolfCub1").GetComponent<PossibleFamilyMember>());
+            Vector3 at = Obj("WolfCub1").transform.position;
             Do("wait 0.2");
             Assert.False(Obj("Canvas/ScreenGame/AddToHerd").activeSelf);
             Do("click Stats");
             Assert.True(Obj("Canvas/ScreenStats/Family/Member1").activeSelf);
             Assert.False(Obj("Canvas/ScreenStats/Family/Member2").activeSelf);
             Assert.Equal("Grey", TextOf("Canvas/ScreenStats/Family/Member1/Name"));
-            Do("click Close", "click Pause", "click ScreenPause/Restart", "wait 0.1");
+            Do("click Close", "wait 2");
+            Assert.True(Vector3.Distance(at, Obj("WolfCub1").transform.position) > 0.5f);
+            Do("click Pause", "click ScreenPause/Restart", "wait 0.1");
             Assert.Equal(1, PlayerPrefs.GetInt("WOLF_FAMILY"));
             var adult = Get<FamilyMember>("AdultWolf(Clone)");
             Assert.Same(Me.GetComponent<FamilyLeader>(), adult.squadLeader);
@@ -265,9 +269,12 @@ namespace Tests
             Assert.Equal(0.7f, Fill("Canvas/ScreenGame/HP/Bar"), 2);
             Do("wait 0.6");
             Forget();
-            me.TakeDMG(100, boar.GetComponent<DmgDealer>());
+            // The pool's bear bites the wolf to death, and the lose screen pauses the game: one loss.
+            me.currentHP = 5;
+            Do("move Wolf(Clone) 100 0.5 100", "move Bear(Clone) 100 0.5 102", "wait 5");
             Assert.True(me.isDead);
             Assert.True(Printed("analytics: LoseMissionHP {animal=") && Printed("ad: interstitial") && Printed("sound: wolf_die"));
+            Assert.Equal(1, Host.Printed.Count(l => l.StartsWith("analytics: LoseMissionHP")));
             Do("screen");
             Assert.True(Printed("screens: ScreenLose"));
         }
@@ -372,18 +379,15 @@ namespace Tests
         [Fact]
         public void Squad_KilledNpcLeaderHandsOverToAMember()
         {
-            Start("WOLF_CITY");
-            // A boar pack as a level designer would set it up: the patrol boar leads two pool boars.
-            var leader = Obj("PatrolBoar").AddComponent<SquadLeader>();
-            var boars = Pool.CurrentNPCs.Where(n => n != null && n.GetComponent<NPC>().type == AnimalController.EntityTypes.BOAR).ToList();
-            foreach (var b in boars) leader.addMemberToSquad(b.GetComponent<NPC>());
-            Get<DmgTaker>("PatrolBoar").TakeDMG(100, Me.GetComponent<DmgDealer>());
+            // Mission 4's boar pack: BoarLeader leads PackBoar1 and PackBoar2.
+            Do("load WOLF_CITY", "wait 0.1", "send DataController GoToNextLevel", "send DataController GoToNextLevel", "send DataController GoToNextLevel", "wait 1");
+            Get<DmgTaker>("BoarLeader").TakeDMG(100, Me.GetComponent<DmgDealer>());
             Do("wait 0.1");
-            Assert.Null(Host.Find("PatrolBoar"));
-            var heir = boars[0].GetComponent<SquadLeader>();
+            Assert.Null(Host.Find("BoarLeader"));
+            var heir = Get<SquadLeader>("PackBoar1");
             Assert.NotNull(heir);
-            Assert.Null(boars[0].GetComponent<SquadMember>());
-            Assert.Same(heir, boars[1].GetComponent<SquadMember>().squadLeader);
+            Assert.Null(Get<SquadMember>("PackBoar1"));
+            Assert.Same(heir, Get<SquadMember>("PackBoar2").squadLeader);
             Assert.Equal(15, Me.GetComponent<Experience>().currentExp);
         }
     }

@@ -141,6 +141,7 @@ namespace Animals
             {
                 if(Jump(dir)) {
                   MainController.instance.GetController<SoundController>().PlayMonoSoundForNPC(animalType,SoundController.npsSoundType.jumping,false,true);
+                  MainController.instance.GetController<GUIController>().jumpCD.StartCD(jumpCD);
                   if(MainController.instance.GetController<DataController>().currentPlayMode == DataController.mode.MISSION) {
                     Task task = MainController.instance.GetController<MissionController>().currentMission.currentTask;
                     if (task is TaskJump) {

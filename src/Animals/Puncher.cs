@@ -24,6 +24,7 @@ namespace Animals
 			if (pt != null && delayBeforeNext <= 0)
 			{
 				Vector3 direction = (other.transform.position - transform.position).normalized * punchForce;
+				pt.punchStrenght = punchFlyForce;
 				pt.Punch (direction);
 				delayBeforeNext = 1;
 			}
