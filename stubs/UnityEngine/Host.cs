@@ -285,7 +285,8 @@ namespace UnityEngine
             if (obj.destroyed) return;
             if (obj is GameObject go)
             {
-                var all = go.GetComponentsInChildren<Component>(true).OrderBy(c => c.order).ToList();
+                // Transforms end last, so the hierarchy holds while the other components get their messages.
+                var all = go.GetComponentsInChildren<Component>(true).OrderBy(c => c is Transform).ThenBy(c => c.order).ToList();
                 var gos = all.Select(c => c.go).Distinct().ToList();
                 foreach (var c in all) End(c);
                 go.transform.SetParent(null, false);

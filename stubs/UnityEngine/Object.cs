@@ -237,7 +237,7 @@ namespace UnityEngine
         {
             get
             {
-                for (Transform t = _transform; (object)t != null; t = t.parent)
+                for (Transform t = _transform; t != null; t = t.parent)
                     if (!t.gameObject.active) return false;
                 return !destroyed;
             }
