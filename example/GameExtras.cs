@@ -163,11 +163,11 @@ namespace Example
             Add<SortChildesInParent>(props);
 
             var route = Go("EditorRoute", null, new Vector3(-150, 0.5f, 150));
-            int[] order = { 2, 0, 1 };
+            int[] order = { 3, 1, 2 };
             foreach (int i in order)
             {
                 var cp = Go("Checkpoint " + i, route.transform, new Vector3(10 * i, 0, 0));
-                if (i == 1) Add<WayPoint>(cp);
+                if (i == 2) Add<WayPoint>(cp);
             }
             Add<Path>(route, p => p.waypoints = new List<WayPoint>());
             Add<SortChildesInParent>(route);

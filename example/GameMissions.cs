@@ -102,7 +102,7 @@ namespace Example
             var roads = new List<Path>
             {
                 Road(map.transform, "K0-K1", k0, k1, new Vector3(0, 0.5f, 40)),
-                Road(map.transform, "K1-K2", k1, k2, new Vector3(15, 0.5f, 60)),
+                Road(map.transform, "K1-K2", k1, k2, new Vector3(10, 0.5f, 60), new Vector3(20, 0.5f, 60)),
                 Road(map.transform, "K0-K3", k0, k3, new Vector3(20, 0.5f, 20)),
                 Road(map.transform, "K3-K2", k3, k2, new Vector3(35, 0.5f, 40)),
                 Road(map.transform, "K1-K4", k1, k4, new Vector3(-15, 0.5f, 60)),

@@ -20,7 +20,7 @@ public class CubeDest : MonoBehaviour
 				float maxForce = CubeManager.Instance.forceCoeff;
 				// The random vector uses force as its range and forceCoeff as a multiplier.
 				GetComponent<Rigidbody> ().AddForce (new Vector3 (UnityEngine.Random.Range (-minForce, minForce),
-						UnityEngine.Random.Range (0f, minForce), UnityEngine.Random.Range (minForce, minForce)) * maxForce);
+						UnityEngine.Random.Range (0f, minForce), UnityEngine.Random.Range (-minForce, minForce)) * maxForce);
 				this.StartCoroutine (DesTimer (time));
 		}
 

@@ -15,7 +15,8 @@ using UnityEngine.Analytics;
 public class Loading : MonoBehaviour
 {
 	/// <summary>
-	/// Lazily resolves the scene's Loading, creating a bare one on a new GameObject if none exists.
+	/// Lazily resolves the scene's Loading, creating a bare one on a new GameObject if none exists;
+	/// a bare one has no panel or slider to show.
 	/// </summary>
 	public static Loading Instance
 	{
@@ -37,7 +38,8 @@ public class Loading : MonoBehaviour
 	{
 
 		#region Analytic
-		Instance.Back.SetActive(true);
+		if(Instance.Back)
+			Instance.Back.SetActive(true);
 		DataController gameManager = MainController.instance.GetController<DataController>();
 		string eventName = "selectModeLocationAnimal";
 		Dictionary<string, object> eventData = new Dictionary<string, object>();
@@ -62,7 +64,8 @@ public class Loading : MonoBehaviour
 		
 		while(!ao.isDone)
 		{
-			Progress.value = ao.progress;
+			if(Progress)
+				Progress.value = ao.progress;
 			
 			yield return null;
 		}

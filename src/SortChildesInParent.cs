@@ -96,15 +96,16 @@ public class SortChildesInParent : MonoBehaviour {
 			for (int indx = 0; indx < childrens.Count; indx++) {
 				Transform currentChild = childrens[indx];
 				// Keeps only the digits of the name, so "Checkpoint 07" gives "07", id 7 and the
-				// name [07]; a name without digits makes int.Parse throw.
+				// name [07]; ids count from 1, as the other tools here number them, and a name
+				// without digits makes int.Parse throw.
 				string new_id = CleanName(currentChild.gameObject.name);
 				int id = int.Parse(new_id);
 				currentChild.SetAsFirstSibling();
-				// The child is moved to sibling index id, then fetched again at that index before
-				// its components are rebuilt.
-				currentChild.SetSiblingIndex(id);
+				// The child is moved to sibling index id - 1, then fetched again at that index
+				// before its components are rebuilt.
+				currentChild.SetSiblingIndex(id - 1);
 				currentChild.gameObject.name = "[" + new_id + "]" ;
-				currentChild = transform.GetChild(id);
+				currentChild = transform.GetChild(id - 1);
 				// Old WayPoint and MultiMission components on the child and its descendants are
 				// removed before a fresh WayPoint is added.
 				WayPoint[] mests = currentChild.GetComponentsInChildren<WayPoint>();

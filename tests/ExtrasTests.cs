@@ -83,6 +83,14 @@ namespace Tests
             Assert.True(Steps().isPlaying && Steps().clip.name == "wolf_steps");
             Do("axis Vertical 0", "wait 0.1");
             Assert.False(Steps().isPlaying);
+            // Walking again takes the same looped source.
+            Do("axis Vertical 1", "wait 0.3", "axis Vertical 0", "wait 0.1", "axis Vertical 1", "wait 0.3", "axis Vertical 0", "wait 0.1");
+            Assert.Single(Obj("Main Camera").GetComponents<AudioSource>(), a => a.loop);
+            // A drink sound, one-shot or looped.
+            var sounds = Get<SoundController>("MainController/Sound");
+            sounds.PlayMonoSoundForNPC(AnimalController.EntityTypes.WOLF, SoundController.npsSoundType.drink, false);
+            sounds.PlayMonoSoundForNPC(AnimalController.EntityTypes.WOLF, SoundController.npsSoundType.drink, true);
+            Assert.Equal(2, Count("sound: wolf_drink"));
         }
 
         [Fact]
@@ -320,8 +328,8 @@ namespace Tests
             Assert.Equal("[2]", Obj("Checkpoints").transform.GetChild(1).name);
             Do("menu EditorRoute Sort and add checkpoints in childes");
             var path = Get<Path>("EditorRoute");
-            Assert.Equal(new[] { 0, 1, 2 }, path.waypoints.Select(w => w.id));
-            Assert.Equal(new[] { "[0]", "[1]", "[2]" }, path.waypoints.Select(w => w.name));
+            Assert.Equal(new[] { 1, 2, 3 }, path.waypoints.Select(w => w.id));
+            Assert.Equal(new[] { "[1]", "[2]", "[3]" }, path.waypoints.Select(w => w.name));
             Assert.True(path.waypoints.All(w => w.collider.isTrigger && w.collider.radius == 20));
             Do("menu EditorRoute Reverse childes");
             Assert.Equal("[1]", Obj("EditorRoute").transform.GetChild(0).name);
@@ -381,9 +389,10 @@ namespace Tests
             nav.paths.keyPoints[1].weight = 5;
             Do("menu MainController/Navigation Reset weight");
             Assert.Equal(0, nav.paths.keyPoints[1].weight);
-            nav.paths.paths[0].waypoints[0].id = 3;
+            nav.paths.paths[1].waypoints.Reverse();
             Do("menu MainController/Navigation Reset all ceckPoints direction");
-            Assert.True(Printed("log: K0-K1"));
+            Assert.True(Printed("log: K1-K2") && !Printed("log: K0-K1"));
+            Assert.Equal(new[] { "[1]", "[2]" }, nav.paths.paths[1].waypoints.Select(w => w.name));
         }
 
         [Fact]

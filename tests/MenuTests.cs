@@ -94,6 +94,10 @@ namespace Tests
             Assert.Equal("WOLF_CITY", SceneManager.GetActiveScene().name);
             Assert.Contains(values, v => v > 0 && v < 1);
             Assert.Equal(DataController.animal.WOLF, Data.currentAnimal);
+            // A scene without a Loading loads all the same.
+            Loading.LoadLevel("mainMenu");
+            Do("wait 0.2");
+            Assert.Equal("mainMenu", SceneManager.GetActiveScene().name);
         }
 
         [Fact]
@@ -158,6 +162,10 @@ namespace Tests
             Assert.False(Printed("sound: wheel"));
             Assert.True(Obj("WheelPanel").activeSelf && !Locked("Spin"));
             Assert.Equal("0", TextOf("ScreenStart/Gold"));
+            // A later ad of another button does not turn the wheel.
+            Do("ad watched", "click FreeGoldButton", "click Earn", "wait 11");
+            Assert.False(Printed("sound: wheel"));
+            Assert.Equal("100", TextOf("FreeGoldGold"));
         }
 
         [Fact]
@@ -168,6 +176,13 @@ namespace Tests
             Do("ad watched", "click Earn");
             Assert.Equal("100", TextOf("FreeGoldGold"));
             Assert.Equal(100, PlayerPrefs.GetInt("Gold"));
+            // The wheel's ad, watched while the button is shown, pays the wheel's prize alone.
+            var setup = Get<RewardSpinScript>("FortuneWheel").spinWheelSetup;
+            foreach (var item in setup.rewardsList) item.chance = 0;
+            setup.rewardsList[2].chance = 1;
+            Do("click FreeGoldBack", "click SpinWheelButton", "click FreeGoldButton", "click Spin", "wait 11");
+            Assert.True(Obj("PopupLose").activeSelf);
+            Assert.Equal("100", TextOf("FreeGoldGold"));
         }
 
         [Fact]

@@ -196,7 +196,7 @@ namespace Tests
         {
             Begin("WOLF_CITY", 2);
             var task = (TaskReach)Current;
-            Assert.Equal(new[] { "K0", "[1]", "K1", "[1]", "K2" }, task.wayPoints.Select(w => w.name));
+            Assert.Equal(new[] { "K0", "[1]", "K1", "[1]", "[2]", "K2" }, task.wayPoints.Select(w => w.name));
             var arrow = Get<NavigationArrow>("NavigationArrow");
             for (int i = 1; i < task.wayPoints.Count; i++)
             {
@@ -246,6 +246,13 @@ namespace Tests
         {
             Begin("WOLF_CITY", 4);
             foreach (var t in new[] { "BoarLeader", "RaidSheep1", "RaidSheep2" }) Bite(t);
+            // The nearer raider gone by other means: the arrow goes on to the other one.
+            Move("Wolf(Clone)", Obj("Raider1").transform.position + new Vector3(0, 0, -2));
+            Forget();
+            UnityEngine.Object.Destroy(Obj("Raider1"));
+            Do("wait 1.5");
+            Assert.False(Printed("error"));
+            Assert.Same(Obj("Raider2").transform, Get<NavigationArrow>("NavigationArrow").targetPos);
             Bite("Cub");
             Assert.True(Shown("ScreenLose"));
             Assert.True(Printed("analytics: LoseMissionTaskDefend"));
@@ -309,11 +316,19 @@ namespace Tests
             Assert.Contains(k[5], banned);
 
             var back = nav.GetLongPathFromAToB(k[2], k[0]);
-            Assert.Equal(new[] { "K2", "[1]", "K1", "[1]", "K0" }, back.Select(w => w.name));
-            Assert.Equal(new[] { 0, 1, 2, 3, 4 }, back.Select(w => w.id));
-            Assert.Equal(new Vector3(15, 0.5f, 60), back[1].transform.position);
+            Assert.Equal(new[] { "K2", "[2]", "[1]", "K1", "[1]", "K0" }, back.Select(w => w.name));
+            Assert.Equal(new[] { 0, 1, 2, 3, 4, 5 }, back.Select(w => w.id));
+            Assert.Equal(new Vector3(20, 0.5f, 60), back[1].transform.position);
             var there = nav.GetLongPathFromAToB(k[0], k[3]);
             Assert.Equal(new[] { "K0", "[1]", "K3" }, there.Select(w => w.name));
+            // A route renumbers the ids; the next one still takes each road in its own direction.
+            nav.GetLongPathFromAToB(k[0], k[2]);
+            Assert.Equal(new[] { "K0", "[1]", "K1", "[1]", "[2]", "K2" }, nav.GetLongPathFromAToB(k[0], k[2]).Select(w => w.name));
+
+            // From the dead end K5 with K0 banned there is no way: an error, not a crash.
+            var none = nav.GetShortPathFormAToB(k[5], k[2], new System.Collections.Generic.List<WayPoint> { k[0] }, new System.Collections.Generic.List<WayPoint>());
+            Assert.Equal(new[] { "K5" }, none.Select(w => w.name));
+            Assert.True(Printed("error: "));
         }
     }
 }

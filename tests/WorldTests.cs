@@ -136,6 +136,13 @@ namespace Tests
             Do("wait 4");
             Assert.InRange(Me.GetComponent<Hunger>().currentValue, 90, 98);
             Assert.InRange(Fill("Canvas/ScreenGame/Thirst/Bar"), 0.9f, 0.98f);
+            // Switched off and on, it drains at the same rate.
+            var hunger = Me.GetComponent<Hunger>();
+            hunger.enabled = false;
+            hunger.enabled = true;
+            int before = hunger.currentValue;
+            Do("wait 4.1");
+            Assert.Equal(before - 2, hunger.currentValue);
         }
 
         [Fact]
@@ -174,7 +181,7 @@ namespace Tests
         public void Job22_FamilyTakesTheCubNamesItAndBringsItBack()
         {
             Start("WOLF_CITY");
-            Do("wait 0.2", "click AddToHerd");
+            Do("wait 0.2", "click AddToHerd", "click AddToHerd");
             var cub = Get<FamilyMember>("WolfCub1");
             Assert.Equal("Grey", cub.label);
             Assert.Equal("Grey", TextOf("WolfCub1/Label/Title"));
@@ -206,6 +213,11 @@ namespace Tests
             Assert.True(Printed("sound: sheep_hit"));
             Assert.Same(Get<DmgTaker>("FarmSheep"), Get<DmgDealer>("SquadPig").currentTarget);
             Assert.Contains(Get<NPC>("SquadPig").currentBehaivorType, new[] { NPC.behaviorType.attack, NPC.behaviorType.chase });
+            // Far from any ground, the pull-back finds no place and gives up.
+            var run = new System.Threading.Thread(() => Do("move Pig(Clone) 1000 0.5 1000", "move SquadPig 1000 0.5 1100", "wait 1.2")) { IsBackground = true };
+            run.Start();
+            Assert.True(run.Join(30000));
+            Assert.True(Vector3.Distance(Obj("SquadPig").transform.position, Me.transform.position) > 50);
         }
 
         [Fact]
@@ -220,6 +232,13 @@ namespace Tests
             Assert.True(WaitUntil(() => pingPong.nextWayPoint.name == "Point3", 4));
             Assert.True(WaitUntil(() => pingPong.nextWayPoint.name == "Point2", 6));
             Assert.Equal("Point3", circle.nextWayPoint.name);
+            // A new idle point restarts the waits: the old ones no longer set the cub off early.
+            var cub = Get<NPC>("WolfCub2");
+            cub.minTimeBeforeTurn = cub.maxTimeBeforeTurn = cub.minIdleTime = cub.maxIdleTime = 1;
+            Do("menu WolfCub2 FindNextPoint", "wait 1.5", "menu WolfCub2 FindNextPoint");
+            Vector3 still = cub.transform.position;
+            Do("wait 0.9");
+            Assert.True(Vector3.Distance(still, cub.transform.position) < 0.1f);
         }
 
         [Fact]
@@ -269,14 +288,19 @@ namespace Tests
             Assert.Equal(0.7f, Fill("Canvas/ScreenGame/HP/Bar"), 2);
             Do("wait 0.6");
             Forget();
-            // The pool's bear bites the wolf to death, and the lose screen pauses the game: one loss.
+            // The wolf bites the pool's bear, which bites it to death, and the lose screen pauses the game: one loss.
             me.currentHP = 5;
-            Do("move Wolf(Clone) 100 0.5 100", "move Bear(Clone) 100 0.5 102", "wait 5");
+            Do("move Wolf(Clone) 100 0.5 100", "move Bear(Clone) 100 0.5 102");
+            Get<DmgTaker>("Bear(Clone)").TakeDMG(1, bite);
+            Do("wait 5");
             Assert.True(me.isDead);
             Assert.True(Printed("analytics: LoseMissionHP {animal=") && Printed("ad: interstitial") && Printed("sound: wolf_die"));
             Assert.Equal(1, Host.Printed.Count(l => l.StartsWith("analytics: LoseMissionHP")));
             Do("screen");
             Assert.True(Printed("screens: ScreenLose"));
+            Forget();
+            me.TakeDMG(30, boar.GetComponent<DmgDealer>());
+            Assert.False(Printed("LoseMissionHP"));
         }
 
         [Fact]
@@ -302,6 +326,14 @@ namespace Tests
             Assert.True(Printed("log: Not enought money!"));
             Assert.Equal(1, Me.GetComponent<Thirst>().currentLVL);
             Assert.Equal(50, PlayerPrefs.GetInt("Gold"));
+            // Without a stats screen the last level is bought all the same.
+            var gui = MainController.instance.GetController<GUIController>();
+            gui.screens.Remove(gui.FindScreen<ScreenStats>());
+            Object.FindObjectOfType<GoldController>().gold = 100;
+            var hunger = Me.GetComponent<Hunger>();
+            hunger.currentLVL = 1;
+            hunger.UpgradeStat();
+            Assert.Equal(2, hunger.currentLVL);
         }
 
         [Fact]
@@ -317,12 +349,17 @@ namespace Tests
             Assert.Equal(1, PlayerPrefs.GetInt("WOLF_LVL"));
             Assert.Equal(5, PlayerPrefs.GetInt("WOLF_EXP"));
             Assert.Equal("Level: 2", TextOf("Canvas/ScreenStats/Level"));
+            Assert.Equal("Experience: 5/60", TextOf("Canvas/ScreenStats/ExpInfo"));
             Assert.True(Printed("ad: interstitial"));
             exp.currentExp += 10;
             Do("click Pause", "click ScreenPause/Restart", "wait 0.1");
             exp = Me.GetComponent<Experience>();
             Assert.Equal(1, exp.currentLvl);
             Assert.Equal(15, exp.currentExp);
+            // The last level stays the last.
+            exp.currentExp += 1000;
+            Assert.Equal(3, exp.currentLvl);
+            Assert.Equal(3, PlayerPrefs.GetInt("WOLF_LVL"));
         }
 
         [Fact]
@@ -360,6 +397,7 @@ namespace Tests
             Start("WOLF_CITY");
             var pool = Pool;
             pool.radiusOfSpawn = 3;
+            pool.deadZone.radius = 1;
             int count = pool.CurrentNPCs.Count;
             Me.transform.position = Obj("Lake").transform.position;
             pool.Spawn(AnimalController.EntityTypes.SHEEP);
@@ -374,6 +412,14 @@ namespace Tests
             Assert.Equal(count + 1, pool.CurrentNPCs.Count);
             Assert.Equal(AnimalController.EntityTypes.BOAR, pool.CurrentNPCs.Last().GetComponent<NPC>().type);
             Assert.True(Get<BoxCollider>("BiomeForest").bounds.Contains(pool.CurrentNPCs.Last().position));
+
+            // Nothing is placed inside the player's dead zone.
+            pool.radiusOfSpawn = 20;
+            pool.deadZone.radius = 12;
+            Me.transform.position = new Vector3(100, 0.5f, 100);
+            for (int i = 0; i < 8; i++) pool.Spawn(AnimalController.EntityTypes.SHEEP);
+            Assert.Equal(count + 9, pool.CurrentNPCs.Count);
+            Assert.DoesNotContain(pool.CurrentNPCs.Skip(count + 1), n => pool.deadZone.bounds.Contains(n.position));
         }
 
         [Fact]

@@ -32,6 +32,7 @@ namespace Animals {
 
 		public void StartCD(float CD_time)
 		{
+			StopAllCoroutines();
 			CDTime = CD_time;
             cdImage.fillAmount = 1;
 			currentFill = 1;

@@ -102,12 +102,12 @@ namespace Animals
             }
         }
         /// <summary>
-        /// Removes the other object from the local lists, guarded by the same bounds-overlap test
-        /// used on entry.
+        /// Removes the other object from the local lists once it no longer overlaps attackZone, the
+        /// test used on entry.
         /// </summary>
         void OnTriggerExit(Collider other)
         {
-            if (attackZone.bounds.Intersects(other.bounds))
+            if (!attackZone.bounds.Intersects(other.bounds))
             {
                 if (other.GetComponent<DmgDealer>() && dmgDealers.Contains(other.GetComponent<DmgDealer>()))
                 {

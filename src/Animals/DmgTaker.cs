@@ -152,10 +152,9 @@ namespace Animals
 
         public void TakeDMG(int dmg, DmgDealer dmgDealer)
         {
-            // The NPC and Decoration clauses sit outside the parentheses, so their damage applies
-            // whatever canTakeDmg and isDead say, while Player damage needs canTakeDmg and a
-            // living target.
-            if ((canTakeDmg && !isDead && dmgDealer.GetComponent<Player>()) || dmgDealer.GetComponent<NPC>() || dmgDealer.GetComponent<Decoration>())
+            // A dead target takes no more damage. NPC and Decoration damage applies whatever
+            // canTakeDmg says, while Player damage needs canTakeDmg.
+            if (!isDead && ((canTakeDmg && dmgDealer.GetComponent<Player>()) || dmgDealer.GetComponent<NPC>() || dmgDealer.GetComponent<Decoration>()))
             {
                 // Remembers the latest attacker; the currentHP setter then keeps the result from
                 // going below zero.
@@ -184,8 +183,8 @@ namespace Animals
                 if (npc != null)
                 {
                     SquadMember sm = GetComponent<SquadMember>();
-                    // A hit on one squad member switches every member that has a DmgDealer into
-                    // attack behavior.
+                    // A hit on one squad member aims every member that has a DmgDealer at the
+                    // attacker and switches it into attack behavior.
                     if (sm != null && thisDmgDealer!=null)
                     {
                         List<SquadMember> fk = sm.squadLeader.squadMembers;
@@ -195,7 +194,7 @@ namespace Animals
                             NPC eaifei = target.GetComponent<NPC>();
                             if (dd)
                             {
-                                dd = dmgDealer;
+                                dd.currentTarget = instigator;
                                 eaifei.currentBehaivorType = NPC.behaviorType.attack;
                             }
                         }

@@ -30,7 +30,7 @@ namespace Animals
             }
             set
             {
-                if (_currentLvl < expToReach.Count)
+                if (value < expToReach.Count)
                 {
                     PlayerPrefs.SetInt(PrefsLvl, value);
                     
@@ -66,9 +66,9 @@ namespace Animals
                     if (value >= ExpToReachLevel)
                     {
                         _currentExp = value - ExpToReachLevel;
-                        PlayerPrefs.SetInt(PrefsExp, _currentExp);
                         currentLvl++;
                         ExpToReachLevel = expToReach[currentLvl];
+                        currentExp = _currentExp;
                     }
                     else
                     {
@@ -104,7 +104,7 @@ namespace Animals
                 {
                     currentLvl = 0;
                     
-                    PlayerPrefs.SetInt(PrefsLvl, currentExp);
+                    PlayerPrefs.SetInt(PrefsLvl, currentLvl);
                 }
 
                 ExpToReachLevel = expToReach[currentLvl];

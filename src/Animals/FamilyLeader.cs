@@ -141,6 +141,7 @@ namespace Animals {
 		public void OnClickAddToFamily() {
 			if (possibleFamilyMember) {
 				addMemberToSquad(possibleFamilyMember);
+				possibleFamilyMember = null;
 			}
 		}
 

@@ -63,7 +63,7 @@ namespace Animals
                 GUIController guiController = MainController.instance.GetController<GUIController>();
                 ScreenStats screenStats = guiController.FindScreen<ScreenStats>() as ScreenStats;
             
-                if (costValue == -1)
+                if (screenStats && costValue == -1)
                 {
                     screenStats.upgradeHungerCost.text = "maxed";
                     screenStats.upgradeHungerButton.interactable = false;

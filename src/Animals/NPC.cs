@@ -134,12 +134,12 @@ namespace Animals
                             animator.SetBool("isWalking", true);
                             animator.SetBool("isEat", false);
                         }
-                        if (currentBehaivor != null && currentBehaivor.gameObject != null && canTurnBehaivor)
+                        if (isCanTryToAttack && currentBehaivor != null && currentBehaivor.gameObject != null && canTurnBehaivor)
                         {
                             dmgDealer.DealDMGToNearestDmgTaker();
                             StartCoroutine(cr_WaitBefore_Trying_Attack());
                         }
-                        else
+                        else if (isCanTryToAttack)
                         {
                             dmgDealer.DealDMGToNearestDmgTaker();
                             StartCoroutine(cr_WaitBefore_Trying_Attack());
@@ -312,12 +312,12 @@ namespace Animals
                 if (tryCount >= 100) break;
             }
 
-            StopCoroutine(cr_WaitBefore_Turn());
-            StopCoroutine(cr_WaitBefore_Move());
+            StopCoroutine("cr_WaitBefore_Turn");
+            StopCoroutine("cr_WaitBefore_Move");
             canTurnBehaivor = false;
             canMoveBehaivor = false;
             Stop();
-            StartCoroutine(cr_WaitBefore_Turn());
+            StartCoroutine("cr_WaitBefore_Turn");
         }
 
         public IEnumerator cr_WaitBefore_Move()
@@ -332,7 +332,7 @@ namespace Animals
             canTurnBehaivor = false;
             yield return new WaitForSeconds(Random.Range(minTimeBeforeTurn, maxTimeBeforeTurn));
             canTurnBehaivor = true;
-            StartCoroutine(cr_WaitBefore_Move());
+            StartCoroutine("cr_WaitBefore_Move");
         }
 
         public IEnumerator cr_WaitBefore_Trying_Attack()

@@ -80,8 +80,8 @@ namespace Animals
 
         public List<WayPoint> GetLongPathFromAToB(WayPoint a, WayPoint b)
         {
-            // Flips any Path list whose first waypoint id is not 0, undoing the in-place reversals
-            // made by FindPathWithPoints.
+            // Flips any Path list whose first waypoint is farther from its start key point than its
+            // last, undoing the in-place reversals made by FindPathWithPoints.
             ResetCheckPointsArrays();
 
             var path = new List<WayPoint>();
@@ -136,14 +136,14 @@ namespace Animals
 
             // Dead end: A is banned, its cached weight cleared, it is dropped from the route, and
             // the search resumes from the point before it.
-            if (allowedWaypoints.Count == 0 && correctPathPoints.Count != 0)
+            if (allowedWaypoints.Count == 0 && correctPathPoints.Count > 1)
             {
                 ignoredPoints.Add(a);
                 a.weight = 0;
                 correctPathPoints.Remove(a);  
                 GetShortPathFormAToB(correctPathPoints[correctPathPoints.Count - 1], b, ignoredPoints, correctPathPoints);
             }
-            else if (allowedWaypoints.Count == 0 && correctPathPoints.Count == 0)
+            else if (allowedWaypoints.Count == 0 && correctPathPoints.Count <= 1)
             {
                 Debug.LogError("Путо от точки A До точки B построить невозможно!!!");
             }
@@ -178,7 +178,7 @@ namespace Animals
         [ContextMenu("Reset weight")]
         public void ResetWeight()
         {
-            var allPoints = FindObjectsOfType<WayPoint>();
+            var allPoints = paths.keyPoints;
 
             foreach (WayPoint p in allPoints)
             {
@@ -331,7 +331,7 @@ namespace Animals
             {
                 if (path.waypoints.Count != 0)
                 {
-                    if (path.waypoints[0].id != 0)
+                    if (Vector3.Distance(path.waypoints[0].transform.position, path.startKeyPoint.transform.position) > Vector3.Distance(path.waypoints[path.waypoints.Count - 1].transform.position, path.startKeyPoint.transform.position))
                     {
                         path.waypoints.Reverse();
                         Debug.Log(path.name);

@@ -34,7 +34,7 @@ namespace Animals
 
                 if (_currentValue <= 0 && TimeToCheck)
                 {
-                    StopCoroutine(cr_LowValue());
+                    StopCoroutine("cr_LowValue");
                     ValueIsZero();
                     _currentValue = 0;
                 }
@@ -62,20 +62,20 @@ namespace Animals
 
             TimeToCheck = true;
             
-            StartCoroutine(cr_LowValue());
+            StartCoroutine("cr_LowValue");
         }        
         public void OnEnable()
         {
-            StartCoroutine(cr_LowValue());
+            StartCoroutine("cr_LowValue");
         }
 
         public void OnDestroy()
         {
-            StopCoroutine(cr_LowValue());
+            StopCoroutine("cr_LowValue");
         }
         public void OnDisable()
         {
-            StopCoroutine(cr_LowValue());
+            StopCoroutine("cr_LowValue");
         }
 
         private IEnumerator cr_LowValue()

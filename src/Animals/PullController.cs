@@ -118,6 +118,7 @@ namespace Animals
                 Physics.Raycast(ray, out hitWater, 1000, waterLayer);
                 
                 hitsBiome = new List<RaycastHit>(Physics.RaycastAll(ray, 1000, biomeLayer));
+                if (deadZone.bounds.Contains(hitGround.point)) continue;
                 
                 if (hitGround.point != Vector3.zero && hitWater.point == Vector3.zero && hitsBiome.Count == 0)
                 {

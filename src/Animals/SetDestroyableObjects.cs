@@ -116,10 +116,8 @@ namespace Animals
         {
             foreach (GameObject g in Destroyable)
             {
-                // AddComponent adds a new DmgTaker on every run, while the GetComponent calls
-                // below set the first DmgTaker found, which after a repeat is not the one just
-                // added.
-                g.AddComponent<DmgTaker>();
+                // A DmgTaker is added only where none is, so a repeat sets the same one.
+                if (g.GetComponent<DmgTaker>() == null) g.AddComponent<DmgTaker>();
                 g.GetComponent<DmgTaker>().maxHP = 1;
                 g.GetComponent<DmgTaker>().type = DmgTaker.Type.neutral;
                 g.GetComponent<DmgTaker>().canTakeDmg = true;

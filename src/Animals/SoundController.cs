@@ -97,8 +97,9 @@ namespace Animals
         {
             foreach (LoopedSourceForAction sourceForAction in loopedSourcesForActions)
             {
-                if (sourceForAction.soundType.Equals(soundType) && sourceForAction.loopedAudioSource.clip != null && sourceForAction.loopedAudioSource.clip.Equals(sound))
+                if (sourceForAction.soundType.Equals(soundType) && (sourceForAction.loopedAudioSource.clip == null || sourceForAction.loopedAudioSource.clip.Equals(sound)))
                 {
+                    sourceForAction.loopedAudioSource.clip = sound;
                     return sourceForAction;
                 }
             }
@@ -206,6 +207,9 @@ namespace Animals
                         case npsSoundType.walking:
                             freeSource.clip = sounds.steps;
                             break;
+                        case npsSoundType.drink:
+                            freeSource.clip = sounds.drink;
+                            break;
                     }
                     freeSource.Play();
                 } else if (looped)
@@ -234,6 +238,10 @@ namespace Animals
                             break;
                         case npsSoundType.walking:
                             sourceForAction = getLoopedSourceOfType(soundType, sounds.steps);
+                            sourceForAction.loopedAudioSource.Play();
+                            break;
+                        case npsSoundType.drink:
+                            sourceForAction = getLoopedSourceOfType(soundType, sounds.drink);
                             sourceForAction.loopedAudioSource.Play();
                             break;
                     }

@@ -89,15 +89,17 @@ namespace Animals {
 
 		/// <summary>
 		/// Casts down onto the ground layer from a random point within radiusOfTP of the player,
-		/// raised 100 units. It repeats until a hit lands away from the world origin. It returns
-		/// Vector3.zero, which callers treat as no point, when the player has no SquadLeader.
+		/// raised 100 units. It repeats until a hit lands away from the world origin, at most 100
+		/// times. It returns Vector3.zero, which callers treat as no point, when the player has no
+		/// SquadLeader or no ground was hit.
 		/// </summary>
 		public Vector3 findRandomPositionNearThePlayer() {
 			Vector3 goodPoint = Vector3.zero;
 			SquadLeader squadLeader = player.GetComponent<SquadLeader>();
 			if (squadLeader) {
 				RaycastHit hit = new RaycastHit();
-				while (hit.point == Vector3.zero) {
+				int tryCount = 0;
+				while (hit.point == Vector3.zero && tryCount++ < 100) {
 					Vector3 randomPoint = player.transform.position + Random.insideUnitSphere * radiusOfTP + Vector3.up * 100;
 					
 					Ray ray = new Ray(randomPoint, Vector3.down);

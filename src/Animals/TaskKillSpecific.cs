@@ -29,7 +29,7 @@ public class TaskKillSpecific : Task {
             float cDistance = 0;
             Player p = MainController.instance.GetController<AnimalController>().currentPlayer;
             foreach(DmgTaker t in dmgTakers) {
-                if(t==null){ break;}
+                if(t==null){ continue;}
                 cDistance = Vector3.Distance(p.transform.position,t.transform.position);
                 if (cDistance < minDistance) {
                     minDistance = cDistance;

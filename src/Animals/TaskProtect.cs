@@ -43,11 +43,11 @@ public class TaskProtect : Task {
     public Transform findClosedTarget() {
         if (targetsToKill.Count > 0) {
 
-            Transform closestEnemy = targetsToKill[0].transform;
+            Transform closestEnemy = null;
             float minDistance = 1e10f;
             float cDistance = 0;
             Player p = MainController.instance.GetController<AnimalController>().currentPlayer;
-            foreach(DmgTaker t in targetsToKill) {
+            foreach(DmgTaker t in targetsToKill.Where(f=>f!=null)) {
                 cDistance = Vector3.Distance(p.transform.position,t.transform.position);
                 if (cDistance < minDistance) {
                     minDistance = cDistance;

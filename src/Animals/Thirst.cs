@@ -62,7 +62,7 @@ namespace Animals
                 GUIController guiController = MainController.instance.GetController<GUIController>();
                 ScreenStats screenStats = guiController.FindScreen<ScreenStats>() as ScreenStats;
             
-                if (costValue == -1)
+                if (screenStats && costValue == -1)
                 {
                     screenStats.upgradeWaterCost.text = "maxed";
                     screenStats.upgradeWaterButton.interactable = false;

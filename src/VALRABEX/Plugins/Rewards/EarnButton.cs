@@ -1,7 +1,7 @@
 /*
- * A button that shows a rewarded ad and adds a fixed gold reward when the ad reports completion.
- * Listeners are rebuilt in OnEnable and the completion handler is removed in OnDisable, so only
- * enabled buttons pay out.
+ * A button that shows a rewarded ad and adds a fixed gold reward when that ad reports completion.
+ * Listeners are rebuilt in OnEnable; a press subscribes to the ad's outcome, which the outcome or
+ * OnDisable removes, so only the button's own ad pays out.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -33,6 +33,7 @@ namespace VALRABEX.Plugins.Rewards
 
     void GiveReward()
     {
+        Unsubscribe();
         StartCoroutine(GiveRewardCr());
     }
 
@@ -53,32 +54,34 @@ namespace VALRABEX.Plugins.Rewards
 
         earnButton.onClick.AddListener(EarnButtonHandler);
 
-        Subscribe();
-
 
     }
 
     /// <summary>
-    /// Each call adds another handler, so calling this on top of OnEnable would pay twice per ad.
+    /// Each call adds another handler, so calling it twice for one ad would pay twice.
     /// </summary>
     public void Subscribe()
     {
         GMHZ_Show.IncentivizedComplited += GiveReward;
+        GMHZ_Show.IncentivizedIncomplited += Unsubscribe;
     }
 
     void OnDisable()
     {
             GMHZ_Show.IncentivizedComplited -= GiveReward;
+            GMHZ_Show.IncentivizedIncomplited -= Unsubscribe;
         }
 
         public void Unsubscribe()
         {
              GMHZ_Show.IncentivizedComplited -= GiveReward;
+             GMHZ_Show.IncentivizedIncomplited -= Unsubscribe;
         }
 
 
     public void EarnButtonHandler()
     {
+             Subscribe();
              GMHZ_Show.Instance.ShowIncentivized();
     }
 

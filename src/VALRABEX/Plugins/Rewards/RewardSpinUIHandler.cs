@@ -1,8 +1,8 @@
 /*
  * Drives the fortune wheel screen through a rewarded ad. Opening the wheel shows the panel and
  * restarts ad polling, while pressing spin locks that button, subscribes to the ad outcome and
- * shows the ad. A completed ad starts the wheel, and an incomplete one reopens the panel and
- * restarts polling. When the wheel stops, SpinWheel calls SpinCompleted, which shows the result,
+ * shows the ad. A completed ad starts the wheel, and an incomplete one reopens the panel,
+ * restarts polling and drops the ad subscriptions. When the wheel stops, SpinWheel calls SpinCompleted, which shows the result,
  * polls ads again and drops the ad subscriptions. The close button stays locked while the wheel
  * turns.
  */
@@ -96,7 +96,8 @@ namespace VALRABEX.Plugins.Rewards
         }
 
         /// <summary>
-        /// Resets itemNumber, so rewardCount reflects the first slot until a spin lands.
+        /// Resets itemNumber, so rewardCount reflects the first slot until a spin lands, and drops
+        /// the ad subscriptions of an earlier spin press.
         /// </summary>
         void InitSpin()
         {
@@ -105,6 +106,9 @@ namespace VALRABEX.Plugins.Rewards
             RewardSpinScript.instance.StartCheckAds();
 
             RewardSpinScript.instance.itemNumber = 0;
+
+            GMHZ_Show.IncentivizedComplited -= ActivateSpin;
+            GMHZ_Show.IncentivizedIncomplited -= InitSpin;
         }
         
         public void OnClickSpin()
@@ -112,8 +116,8 @@ namespace VALRABEX.Plugins.Rewards
             // The button stays locked until ad polling re-enables it after the spin.
             spinBtn.interactable = false;
 
-            // Both handlers stay subscribed until SpinCompleted, OnCloseClick or OnDestroy removes
-            // them.
+            // Both handlers stay subscribed until InitSpin (an incomplete ad), SpinCompleted,
+            // OnCloseClick or OnDestroy removes them.
             GMHZ_Show.IncentivizedComplited += ActivateSpin;
             GMHZ_Show.IncentivizedIncomplited += InitSpin;
 
