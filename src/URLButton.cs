@@ -14,9 +14,9 @@ public class URLButton : MonoBehaviour {
 	}
 	
 	private void SetCompanyName() {
-		// Matches on the leading characters of the bundle identifier; with no matching case,
+		// Matches on the first two parts of the bundle identifier; with no matching case,
 		// companyName keeps its previous value.
-		switch (bundle.Substring(0, bundle.LastIndexOf('.'))) {
+		switch (bundle.Substring(0, (bundle + ".").IndexOf('.', bundle.IndexOf('.') + 1))) {
 		case "com.evrotro": companyName = "Publisher+One"; break;
 		case "com.sellatia": companyName = "Publisher+Two"; break;
 		case "com.zalteza": companyName = "Publisher+Three"; break;

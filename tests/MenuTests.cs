@@ -208,6 +208,17 @@ namespace Tests
             Do("click MoreGames", "click StorePage");
             Assert.True(Printed("open url: market://search?q=pub:Publisher+One"));
             Assert.True(Printed("open url: market://details?id=com.evrotro.animals"));
+            string bundle = Application.bundleIdentifier;
+            try
+            {
+                Application.bundleIdentifier = "com.sellatia.wild.animals";
+                Do("load mainMenu", "wait 0.1", "click MoreGames");
+                Assert.True(Printed("open url: market://search?q=pub:Publisher+Two"));
+            }
+            finally
+            {
+                Application.bundleIdentifier = bundle;
+            }
         }
 
         [Fact]
