@@ -24,6 +24,14 @@ namespace Tests
 
         static float Alpha(string path) { return Get<Image>(path).color.a; }
 
+        /// <summary>Gives every wheel slot but one a zero chance.</summary>
+        static void WheelLandsOn(int slot)
+        {
+            var setup = Get<RewardSpinScript>("FortuneWheel").spinWheelSetup;
+            foreach (var item in setup.rewardsList) item.chance = 0;
+            setup.rewardsList[slot].chance = 1;
+        }
+
         [Fact]
         public void PickAnimal_LocksAnimalsWithoutMissions()
         {
@@ -129,9 +137,7 @@ namespace Tests
         [Fact]
         public void Wheel_SpinsToThePickedSlotAndPays()
         {
-            var setup = Get<RewardSpinScript>("FortuneWheel").spinWheelSetup;
-            foreach (var item in setup.rewardsList) item.chance = 0;
-            setup.rewardsList[5].chance = 1;
+            WheelLandsOn(5);
             Do("click SpinWheelButton", "click Spin");
             Assert.True(Printed("ad: rewarded (watched)") && Locked("WheelClose"));
             Do("wait 11");
@@ -145,9 +151,7 @@ namespace Tests
         [Fact]
         public void Wheel_EmptySlotShowsLosePopup()
         {
-            var setup = Get<RewardSpinScript>("FortuneWheel").spinWheelSetup;
-            foreach (var item in setup.rewardsList) item.chance = 0;
-            setup.rewardsList[2].chance = 1;
+            WheelLandsOn(2);
             Do("click SpinWheelButton", "click Spin", "wait 11");
             Assert.True(Obj("PopupLose").activeSelf && !Obj("PopupWin").activeSelf);
             Assert.Equal("0", TextOf("ScreenStart/Gold"));
@@ -177,9 +181,7 @@ namespace Tests
             Assert.Equal("100", TextOf("FreeGoldGold"));
             Assert.Equal(100, PlayerPrefs.GetInt("Gold"));
             // The wheel's ad, watched while the button is shown, pays the wheel's prize alone.
-            var setup = Get<RewardSpinScript>("FortuneWheel").spinWheelSetup;
-            foreach (var item in setup.rewardsList) item.chance = 0;
-            setup.rewardsList[2].chance = 1;
+            WheelLandsOn(2);
             Do("click FreeGoldBack", "click SpinWheelButton", "click FreeGoldButton", "click Spin", "wait 11");
             Assert.True(Obj("PopupLose").activeSelf);
             Assert.Equal("100", TextOf("FreeGoldGold"));

@@ -68,8 +68,7 @@ namespace VALRABEX.Plugins.Rewards
 
     void OnDisable()
     {
-            GMHZ_Show.IncentivizedComplited -= GiveReward;
-            GMHZ_Show.IncentivizedIncomplited -= Unsubscribe;
+            Unsubscribe();
         }
 
         public void Unsubscribe()

@@ -2,9 +2,9 @@
  * Drives the fortune wheel screen through a rewarded ad. Opening the wheel shows the panel and
  * restarts ad polling, while pressing spin locks that button, subscribes to the ad outcome and
  * shows the ad. A completed ad starts the wheel, and an incomplete one reopens the panel,
- * restarts polling and drops the ad subscriptions. When the wheel stops, SpinWheel calls SpinCompleted, which shows the result,
- * polls ads again and drops the ad subscriptions. The close button stays locked while the wheel
- * turns.
+ * restarts polling and drops the ad subscriptions. When the wheel stops, SpinWheel calls
+ * SpinCompleted, which shows the result, polls ads again and drops the ad subscriptions. The close
+ * button stays locked while the wheel turns.
  */
 using UnityEngine;
 using UnityEngine.UI;
