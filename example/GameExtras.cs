@@ -55,7 +55,7 @@ namespace Example
             var costumes = Go("Costumes");
             var hat = Cube("Hat", new Vector3(4, 0.3f, -24), new Vector3(0.6f, 0.6f, 0.6f), costumes.transform);
             Add<MeshRenderer>(hat);
-            Add<Сostume>(hat);
+            Add<Costume>(hat);
 
             var grave = Cube("Grave", new Vector3(12, 0.75f, 12), new Vector3(1, 1.5f, 0.4f));
             Add<MeshRenderer>(grave);

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class Сostume : MonoBehaviour
+public class Costume : MonoBehaviour
 {
     private Transform costumePlace;
     private bool isPicked;
