@@ -16,11 +16,11 @@ public class CubeDest : MonoBehaviour
 
 		public void DestSec (float time)
 		{
-				float minForce = CubeManager.Instance.force;
-				float maxForce = CubeManager.Instance.forceCoeff;
+				float force = CubeManager.Instance.force;
+				float forceCoeff = CubeManager.Instance.forceCoeff;
 				// The random vector uses force as its range and forceCoeff as a multiplier.
-				GetComponent<Rigidbody> ().AddForce (new Vector3 (UnityEngine.Random.Range (-minForce, minForce),
-						UnityEngine.Random.Range (0f, minForce), UnityEngine.Random.Range (-minForce, minForce)) * maxForce);
+				GetComponent<Rigidbody> ().AddForce (new Vector3 (UnityEngine.Random.Range (-force, force),
+						UnityEngine.Random.Range (0f, force), UnityEngine.Random.Range (-force, force)) * forceCoeff);
 				this.StartCoroutine (DesTimer (time));
 		}
 

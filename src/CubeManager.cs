@@ -61,12 +61,12 @@ public class CubeManager : MonoBehaviour
 										// findCube only peeks at the last inactive cube, so it
 										// must be removed from UnActiveCube here, or the next call
 										// would return it again.
-										GameObject outparam = findCube ();
-										if (outparam != null) {
+										GameObject cube = findCube ();
+										if (cube != null) {
 											  
-												UnActiveCube.Remove (outparam);
-												liveCube.Add (outparam);
-												PlaceCube (i, j, k, destTransform, buildxyz.offset, outparam);
+												UnActiveCube.Remove (cube);
+												liveCube.Add (cube);
+												PlaceCube (i, j, k, destTransform, buildxyz.offset, cube);
 										}
 										else {
 												if (this.gameObject == null) {
@@ -76,10 +76,10 @@ public class CubeManager : MonoBehaviour
 												// When the pool is empty a random prefab is created,
 												// and PlaceCube needs it to carry a Rigidbody and
 												// CubeDest.
-												outparam = Instantiate (cubePref [UnityEngine.Random.Range (0, cubePref.Length)]);
-												outparam.transform.SetParent (this.gameObject.transform);
-												liveCube.Add (outparam);
-												PlaceCube (i, j, k, destTransform, buildxyz.offset, outparam);
+												cube = Instantiate (cubePref [UnityEngine.Random.Range (0, cubePref.Length)]);
+												cube.transform.SetParent (this.gameObject.transform);
+												liveCube.Add (cube);
+												PlaceCube (i, j, k, destTransform, buildxyz.offset, cube);
 										}
 								}
 						}
@@ -92,20 +92,20 @@ public class CubeManager : MonoBehaviour
 						for (int j = 1; j <= yB; j++) {
 								for (int k = 1; k <= zB; k++) {
 
-										GameObject outparam = findCube ();
-										if (outparam != null) {
+										GameObject cube = findCube ();
+										if (cube != null) {
 
 
-												UnActiveCube.Remove (outparam);
-												liveCube.Add (outparam);
-												PlaceCube (i, j, k, destTransform, NOffset, outparam);
+												UnActiveCube.Remove (cube);
+												liveCube.Add (cube);
+												PlaceCube (i, j, k, destTransform, NOffset, cube);
 											  
 										} 
 										else {
-												outparam = Instantiate (cubePref [UnityEngine.Random.Range (0, cubePref.Length)]);
-												outparam.transform.SetParent (this.gameObject.transform);
-												liveCube.Add (outparam);
-												PlaceCube (i, j, k, destTransform, NOffset, outparam);
+												cube = Instantiate (cubePref [UnityEngine.Random.Range (0, cubePref.Length)]);
+												cube.transform.SetParent (this.gameObject.transform);
+												liveCube.Add (cube);
+												PlaceCube (i, j, k, destTransform, NOffset, cube);
 										}
 								}
 						}

@@ -155,7 +155,7 @@ public class SortChildesInParent : MonoBehaviour {
 	/// Removes every non-digit character, so "A1b2" gives "12".
 	/// </summary>
 	private string CleanName (string name) {
-		Regex digits = new Regex(@"[^\d]");
-		return digits.Replace(name, string.Empty);
+		Regex nonDigits = new Regex(@"[^\d]");
+		return nonDigits.Replace(name, string.Empty);
 	}
 }

@@ -187,15 +187,14 @@ namespace Animals
                     // attacker and switches it into attack behavior.
                     if (sm != null && thisDmgDealer!=null)
                     {
-                        List<SquadMember> fk = sm.squadLeader.squadMembers;
-                        foreach (SquadMember target in fk)
+                        foreach (SquadMember target in sm.squadLeader.squadMembers)
                         {
                             DmgDealer dd = target.GetComponent<DmgDealer>();
-                            NPC eaifei = target.GetComponent<NPC>();
+                            NPC memberNpc = target.GetComponent<NPC>();
                             if (dd)
                             {
                                 dd.currentTarget = instigator;
-                                eaifei.currentBehaivorType = NPC.behaviorType.attack;
+                                memberNpc.currentBehaivorType = NPC.behaviorType.attack;
                             }
                         }
                     }
@@ -318,7 +317,7 @@ namespace Animals
                         {
                             Task currentTask = MainController.instance.GetController<MissionController>().currentMission.currentTask;
                             Player playerDmgDealer = dmgDealer.GetComponent<Player>();
-                            Player playera = MainController.instance.GetController<AnimalController>().currentPlayer;
+                            Player currentPlayer = MainController.instance.GetController<AnimalController>().currentPlayer;
                             SquadMember squadMember = dmgDealer.GetComponent<SquadMember>();
                             FamilyMember familyMember = dmgDealer.GetComponent<FamilyMember>();
 
@@ -326,8 +325,8 @@ namespace Animals
                             // A kill by a member of the player's squad, or by a family member
                             // attached to the player's SquadMember, counts as the player's kill
                             // for TaskKill and TaskKillSpecific.
-                            bool playerInPlayersSquad = squadMember && playera.GetComponent<SquadLeader>() && squadMember.squadLeader == playera.GetComponent<SquadLeader>();
-                            bool playerInFamilyOfPlayersSquad = familyMember && playera.GetComponent<SquadMember>() && familyMember.squadLeader == playera.GetComponent<SquadMember>();
+                            bool playerInPlayersSquad = squadMember && currentPlayer.GetComponent<SquadLeader>() && squadMember.squadLeader == currentPlayer.GetComponent<SquadLeader>();
+                            bool playerInFamilyOfPlayersSquad = familyMember && currentPlayer.GetComponent<SquadMember>() && familyMember.squadLeader == currentPlayer.GetComponent<SquadMember>();
 
 
                             if (currentTask is TaskKill)
@@ -436,8 +435,8 @@ namespace Animals
                     if (deco)
                     {
                         Task currentTask = MainController.instance.GetController<MissionController>().currentMission.currentTask;
-                        Player player_ = dmgDealer.GetComponent<Player>();
-                        if (currentTask is TaskDestroy && player_)
+                        Player playerDmgDealer = dmgDealer.GetComponent<Player>();
+                        if (currentTask is TaskDestroy && playerDmgDealer)
                         {
                             TaskDestroy destroyTask = currentTask as TaskDestroy;
                             if (destroyTask.isTypeAllowed(deco.decorationsArray.ToArray()))

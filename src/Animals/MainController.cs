@@ -40,11 +40,11 @@ namespace Animals
         /// </summary>
         public T GetController<T>() where T : Controller
         {
-            foreach (Controller __cont in controllers)
+            foreach (Controller controller in controllers)
             {
-                if (__cont is T)
+                if (controller is T)
                 {
-                    return __cont as T;
+                    return controller as T;
                 }
             }
             return null;

@@ -387,10 +387,10 @@ namespace Animals
                     pull.CurrentNPCs.Remove(transform);
                 }
 
-                var mySquadLeader = GetComponent<FamilyMember>();
-                if (mySquadLeader)
+                var familyMember = GetComponent<FamilyMember>();
+                if (familyMember)
                 {
-                    (mySquadLeader.squadLeader as FamilyLeader).currentMembersCount--;
+                    (familyMember.squadLeader as FamilyLeader).currentMembersCount--;
                 }
             }
 

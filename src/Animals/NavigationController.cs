@@ -38,7 +38,7 @@ namespace Animals
                 var ignored = new List<WayPoint>();
                 var correct = new List<WayPoint>();
 
-                shortPath = GetShortPathFormAToB(a, b, correct, ignored); 
+                shortPath = GetShortPathFormAToB(a, b, ignored, correct); 
                 longPath = GetLongPathFromAToB(a, b);
 
                 TurnOffAllWaypoints();
@@ -87,7 +87,7 @@ namespace Animals
             var path = new List<WayPoint>();
             var ignored = new List<WayPoint>();
             var correct = new List<WayPoint>();
-            var shortPath = GetShortPathFormAToB(a, b, correct, ignored); 
+            var shortPath = GetShortPathFormAToB(a, b, ignored, correct); 
             
             // Key points K0, K1, K2, with Path K0-K1 holding w1, w2 and Path K1-K2 holding w3,
             // give K0, w1, w2, K1, w3, K2; a short path of fewer than two points gives an empty
@@ -215,8 +215,7 @@ namespace Animals
         }
 
         /// <summary>
-        /// A point is kept only if it is neither banned nor already on the route; add actually
-        /// marks a point to skip.
+        /// A point is kept only if it is neither banned nor already on the route.
         /// </summary>
         public List<WayPoint> FindAllAlowedPoints(List<WayPoint> allPoints, List<WayPoint> ignoredPoints, List<WayPoint> correctPoints)
         { 
@@ -224,13 +223,13 @@ namespace Animals
 
             foreach (WayPoint wp in allPoints)
             {
-                var add = false;
+                var skip = false;
 
                 foreach (WayPoint wpi in ignoredPoints)
                 { 
                     if (wp.Equals(wpi))
                     {
-                        add = true;
+                        skip = true;
                         break;
                     }
                 }  
@@ -239,12 +238,12 @@ namespace Animals
                 {
                     if (wp.Equals(wpc))
                     {
-                        add = true;
+                        skip = true;
                         break;
                     }
                 }
 
-                if (!add)
+                if (!skip)
                 {
                     allowedPoints.Add(wp);
                 }

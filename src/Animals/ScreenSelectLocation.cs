@@ -8,10 +8,10 @@ namespace Animals {
 		private DataController data;
 		
 		private void OnEnable () {
-			AnimalButtonsUnlock();
+			LocationButtonsUnlock();
 		}
 
-		private void AnimalButtonsUnlock () {
+		private void LocationButtonsUnlock () {
 			data = MainController.instance.GetController<DataController>();			
 			foreach (ButtonLocation item in locationButtons) {
 				if (data.dataContainsLocation(item.buttonLocation, data.currentAnimal)) {

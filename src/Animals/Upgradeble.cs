@@ -20,13 +20,13 @@ namespace Animals
         {
             get
             {
-                int i = 0;
+                int total = 0;
                 for (int index = 0; index < currentLVL; index++)
                 {
-                    i += valuePerLevel[index].valuePerLevel;
+                    total += valuePerLevel[index].valuePerLevel;
                 }
                 
-                return i;
+                return total;
             }
         }
         public int costValue
