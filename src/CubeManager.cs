@@ -131,7 +131,7 @@ public class CubeManager : MonoBehaviour
 						new Vector3 (
 								buildTransform.position.x + offset.x + 1f + (((float)x - 1f) * 2.4f), 
 								buildTransform.position.y + offset.y + 1f + (((float)y - 1f) * 2.4f), 
-								buildTransform.position.z + offset.z + 1f + ((float)(((float)z - 1f) * 2.4f)));
+								buildTransform.position.z + offset.z + 1f + (((float)z - 1f) * 2.4f));
 				cubeB.transform.rotation = buildTransform.rotation;
 				cubeB.SetActive (true);
 				cubeB.GetComponent<CubeDest> ().DestSec (desto);

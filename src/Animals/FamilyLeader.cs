@@ -66,7 +66,7 @@ namespace Animals {
 				int membersCount = currentMembersCount;
 				for (int i = 0; i < membersCount; i++) {
 					Vector3 rndPosition = findRandomPositionNearThePlayer();
-					GameObject goFamilyMember = (GameObject)GameObject.Instantiate(AdultFamilyMemberPrefab.gameObject, rndPosition, Quaternion.identity);
+					GameObject goFamilyMember = GameObject.Instantiate(AdultFamilyMemberPrefab.gameObject, rndPosition, Quaternion.identity);
 					NPC npcFamilyMember = goFamilyMember.GetComponent<NPC>();
 					addMemberToSquad(npcFamilyMember);
 				}

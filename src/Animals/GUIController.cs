@@ -66,7 +66,6 @@ namespace Animals {
 		void Awake () {
 			var allScreens = GameObject
 				.FindObjectsOfType<Screen>()
-				.OfType<Screen>()
 				.ToList();
 			foreach (var item in allScreens) {
 				if (!screens.Contains(item)) {//add if not already in list
